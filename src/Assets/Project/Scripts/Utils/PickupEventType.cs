@@ -1,0 +1,12 @@
+namespace Assets.Project.Scripts.Utils
+{
+    /// <summary>
+    /// Values are implicit, 0 and 1; an unset field reads Impression.
+    /// </summary>
+    public enum PickupEventType
+    {
+        Impression,
+        Collected
+
+    }
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+namespace SausageRun.Configuration {
+    /// <summary>
+    /// Guillotine.
+    /// </summary>
+    [System.Xml.Serialization.XmlRootAttribute(ElementName="Guillotine")]
+    public class Guillotine {
+        /// <summary>
+        /// Element names must match the settings file exactly; any element that is absent defaults
+        /// to 0.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="DistanceToActivate", Type=typeof(float))]
+        public float distanceToActivate {
+            get;
+            set;
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="Height", Type=typeof(float))]
+        public float height {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// The XML spelling "Antecipation" is required for this value to load.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="Antecipation", Type=typeof(float))]
+        public float antecipation {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// Hit, block, recover and cooldown are separate float durations, each read from its own
+        /// element.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="HitDuration", Type=typeof(float))]
+        public float hitDuration {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// The block duration, as a float from the settings; it is 0 when the element is absent.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="BlockDuration", Type=typeof(float))]
+        public float blockDuration {
+            get;
+            set;
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="RecoverDuration", Type=typeof(float))]
+        public float recoverDuration {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// The pause before the next cycle, as a float from the settings.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(ElementName="Cooldown", Type=typeof(float))]
+        public float cooldown {
+            get;
+            set;
+        }
+    }
+}
