@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine.SceneManagement;
 
-using UnityEngine.SocialPlatforms.Impl;
 
 
 /// <summary>
@@ -26,13 +24,13 @@ public static class AchievementManager
 
     public static void unlock(AchievementType type)
     {
-        if (type == AchievementType.UNDEFINED) return;
+        if (type == AchievementType.NONE) return;
         unlock(type, 1);
     }
 
     public static void unlock(AchievementType type, float progress)
     {
-        if (type == AchievementType.UNDEFINED) return;
+        if (type == AchievementType.NONE) return;
         unlock(type, progress, false);
     }
 
@@ -42,7 +40,7 @@ public static class AchievementManager
     /// </summary>
     public static void unlock(AchievementType type, float progress, bool ceilToInt)
     {
-        if (type == AchievementType.UNDEFINED) return;
+        if (type == AchievementType.NONE) return;
 
         // Without an authenticated user nothing is stored, so the progress is reported again after
         // a later login.
@@ -73,7 +71,7 @@ public static class AchievementManager
     /// </summary>
     public static void setCoinProgress(AchievementType type, int progress)
     {
-        if(type == AchievementType.UNDEFINED) return;
+        if(type == AchievementType.NONE) return;
         int keySave = 0;
         string key = StringHelper.GetAchievementKey(type);
         if (PlayerPrefs.HasKey(key))
@@ -98,7 +96,7 @@ public static class AchievementManager
     /// </summary>
     public static void setScoreProgress(AchievementType type, int score)
     {
-        if (type == AchievementType.UNDEFINED) return;
+        if (type == AchievementType.NONE) return;
         int keySave = 0;
         string key = StringHelper.GetAchievementKey(type);
         if (PlayerPrefs.HasKey(key))
@@ -119,7 +117,7 @@ public static class AchievementManager
     /// </summary>
     public static void saveScoreProgress(AchievementType type, int score)
     {
-        if (type == AchievementType.UNDEFINED) return;
+        if (type == AchievementType.NONE) return;
         int keySave = 0;
         string key = StringHelper.GetAchievementKey(type);
         if (PlayerPrefs.HasKey(key))

@@ -1,4 +1,3 @@
-using TabTale.Plugins.Ads;
 using UnityEngine;
 using Assets.Project.Scripts.Utils;
 using SausageRun.Data;

@@ -12,8 +12,6 @@ using System.Linq;
 using UnityEngine;
 
 using Object = UnityEngine.Object;
-using SausageRun.Data.Enums;
-using SausageRun.Utilities.DynamicObstacles;
 
 public class GameManager : Singleton<GameManager>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Project.Scripts.Framework.Log;
 
 public static class GameObjectExtension
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using SausageRun.Data;
-using SausageRun.Game;
 using SausageRun.Managers;
 using SausageRun.ShopComponents;
 using Assets.Project.Scripts.Data;

@@ -317,7 +317,7 @@ public class PSDKManager : Singleton<PSDKManager>
         LogFlurryOld.ad_show();
     }
 
-    public void logEvent(string name, Dictionary<string, object> eventParams, bool timed)
+    public void logEvent(string name, Dictionary<string, object> eventParams, bool timed = false)
     {
         if (analyticsService != null)
         {

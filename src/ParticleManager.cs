@@ -118,7 +118,7 @@ public class ParticleManager : Singleton<ParticleManager>
 			// Hooked and Sliced3 reuse the Crushed effect. From here on, the death type's integer
 			// value indexes each per-skin array, so array order must follow the DeathType enum
 			// order.
-			deathType = ((deathType == DeathType.Hooked || deathType == DeathType.Sliced3) ? DeathType.Crushed : deathType);
+			deathType = ((deathType == DeathType.Hooked || deathType == DeathType.Sliced3) ? DeathType.Squashed : deathType);
 			if (skinType == SkinType.Carrot)
 			{
 				// The skin arrays are indexed without a length check, so each needs an entry for

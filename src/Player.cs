@@ -866,7 +866,7 @@ public class Player : Singleton<Player> {
 		}
 
 		if(!GameplayUI.isTutorialEnabled
-			&& deathType == DeathType.Regular) {
+			&& deathType == DeathType.Burned) {
 			AchievementManager.setDeathProgress(this.skinType);
 		}
 
@@ -901,7 +901,7 @@ public class Player : Singleton<Player> {
 
 		ParticleManager.PlayPlayerDeath(this.skinType, this.playerType, deathType, transform.position + UnityEngine.Vector3.up * 0.8f);
 
-		if(deathType != DeathType.Regular && deathType != DeathType.Drown) {
+		if(deathType != DeathType.Burned && deathType != DeathType.Drown) {
 			// Every death except Regular and Drown leaves a splatter, apart from a Sliced death
 			// caused by the sink.
 			if(deathType != DeathType.Sliced || attack.type != ObstacleType.Sink) {
@@ -919,7 +919,7 @@ public class Player : Singleton<Player> {
 			this.setTrigger(this.CurrentBody.currentLegs, StringHelper.kill);
 			this.setFloat(this.CurrentBody.currentArms, StringHelper.speed, 0.0f);
 			this.setFloat(this.CurrentBody.currentLegs, StringHelper.speed, 0.0f);
-			if(deathType == DeathType.Regular) {
+			if(deathType == DeathType.Burned) {
 				this.CurrentBody.burn();
 			}
 		}
@@ -937,7 +937,7 @@ public class Player : Singleton<Player> {
 		if(deathType == DeathType.Hooked && UnityEngine.Random.Range(0, 1000) < 95) {
 			deathType = DeathType.Sliced;
 		}
-		if(deathType == DeathType.Regular || deathType == DeathType.Sliced || deathType == DeathType.Sawed || deathType == DeathType.Sliced3) {
+		if(deathType == DeathType.Burned || deathType == DeathType.Sliced || deathType == DeathType.Sawed || deathType == DeathType.Sliced3) {
 			for(int i = 0; i < bodyList.Length; i++) {
 				bodyList[i].setRagdoll(true);
 			}

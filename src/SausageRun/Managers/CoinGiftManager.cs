@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Project.Scripts.Utils;
 using SausageRun.Data;
-using TabTale.Plugins.Ads;
 
 using RewardedVideoType = SausageRun.Data.RewardedVideoType;
 using SausuageRun.Utilities;

@@ -1,6 +1,5 @@
 using System;
 using SausageRun.Managers;
-using SausageRun.Tutorial;
 using SausuageRun.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

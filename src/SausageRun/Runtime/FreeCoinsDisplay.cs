@@ -3,7 +3,6 @@ using System.Collections;
 using SausageRun.Data;
 using SausageRun.Managers;
 using SausageRun.Utilities;
-using Unity;
 using UnityEngine;
 using UnityEngine.UI;
 

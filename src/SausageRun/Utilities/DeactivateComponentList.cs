@@ -13,7 +13,7 @@ namespace SausageRun.Utilities
             return ActivateComponentList.Perform(list, false);
         }
 
-        public static T[] Perform<T>(T[] list) where T : MonoBehaviour
+        public static T[] Perform<T>(this T[] list) where T : MonoBehaviour
         {
             return ActivateComponentList.Perform(list, false);
         }

@@ -30,7 +30,7 @@ namespace SausageRun.Utilities
         /// Builds the analytics product record for a timed offer. Coins become one virtual currency
         /// entry, and every other reward becomes one item entry with amount 1.
         /// </summary>
-        public static Dictionary<string, object> timedOfferReward(SausageRun.Data.TimedIAP offer)
+        public static Dictionary<string, object> timedOfferReward(this SausageRun.Data.TimedIAP offer)
         {
             var reward = offer.Reward;
 
@@ -52,7 +52,7 @@ namespace SausageRun.Utilities
             {
                 // Double coins is recorded under the currently selected piggy bank name with type
                 // "Ability".
-                var item_name = SausageRun.Data.MerchandiseData.Instance.SelectedPiggyBankName;
+                var item_name = SausuageRun.Data.MerchandiseData.Instance.SelectedPiggyBankName;
                 var ability = item(1, item_name, "Ability");
                 items.Add(ability);
             }
@@ -85,7 +85,7 @@ namespace SausageRun.Utilities
         };
         }
 
-        public static Dictionary<string, object> realCurrency(decimal price, string type)
+        public static Dictionary<string, object> realCurrency(this decimal price, string type)
         {
 
             // Rounds the price up to whole units, so 0.99 becomes 1 and 4.01 becomes 5.
@@ -110,7 +110,7 @@ namespace SausageRun.Utilities
             return realCurrency;
         }
 
-        public static Dictionary<string, object> item(int amount, string name, string type)
+        public static Dictionary<string, object> item(this int amount, string name, string type)
         {
             var output = new Dictionary<string, object>(){
                 {"itemAmount",amount},
@@ -125,7 +125,7 @@ namespace SausageRun.Utilities
 
         }
 
-        public static Dictionary<string, object> virtualCurrency(int amount)
+        public static Dictionary<string, object> virtualCurrency(this int amount)
         {
             var output = new Dictionary<string, object>(){
                 {"virtualCurrencyAmount",amount},

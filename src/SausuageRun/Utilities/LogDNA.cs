@@ -443,7 +443,7 @@ namespace SausuageRun.Utilities
         public static void powerUpUsed(ItemType item)
         {
             // Special coins and the Null item are not counted as power-ups and send nothing.
-            if (item == ItemType.CoinSpecial || item == ItemType.Null)
+            if (item == ItemType.CoinSpecial || item == ItemType.None)
             {
                 return;
             }

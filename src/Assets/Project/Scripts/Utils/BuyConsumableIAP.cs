@@ -1,10 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Project.Scripts.Demigiant.DemiLib;
-using Assets.Project.Scripts.Framework.Log;
-using Tenjin;
-using BestHTTP.JSON;
-using Assets.Project.Scripts.Managers;
 using SausageRun.ShopComponents;
 
 namespace Assets.Project.Scripts.Utils
@@ -26,18 +21,18 @@ namespace Assets.Project.Scripts.Utils
         /// Requires Player.Instance. Any sausage type without a case here throws
         /// NotImplementedException, so a new SausageType needs a case.
         /// </summary>
-        public static AchievementType Perform()
+        public static global::AchievementType Perform()
         {
             switch (Player.Instance.playerType)
             {
                 case SausageType.Weisswurst:
-                    return AchievementType.SHORT_RUN;
+                    return global::AchievementType.SHORT_RUN;
                 case SausageType.Blutwurst:
                 case SausageType.FireBoots:
-                    return AchievementType.LONG_DISTANCE;
+                    return global::AchievementType.LONG_DISTANCE;
                 case SausageType.Smoked:
                 case SausageType.HoneyBun:
-                    return AchievementType.OVER_ACHIEVER;
+                    return global::AchievementType.OVER_ACHIEVER;
                 default:
                     throw new NotImplementedException("unknown player type requested for best score achievement");
             }

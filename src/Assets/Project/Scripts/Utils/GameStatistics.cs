@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Project.Scripts.Framework.Log;
 using Assets.Project.Scripts.Utils;
-using Assets.Project.Scripts.World.Recipes;
 using SausageRun.Data;
 using SausageRun.ShopComponents;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Assets.Project.Scripts.Data;
 using Assets.Project.Scripts.Utils;
 using Assets.Project.Scripts.Utils.UI;
 using SausageRun.ShopComponents;

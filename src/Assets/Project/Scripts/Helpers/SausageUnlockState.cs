@@ -1,0 +1,11 @@
+namespace Assets.Project.Scripts.Helpers
+{
+    /// <summary>
+    /// Stored as an int in PlayerPrefs by ItemManager.
+    /// </summary>
+    public enum SausageUnlockState
+    {
+        Locked,
+        Unlocked
+    }
+}

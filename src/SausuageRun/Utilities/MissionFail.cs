@@ -1,0 +1,9 @@
+namespace SausuageRun.Utilities
+{
+    public enum MissionFail
+    {
+        RevivePopupShows,
+        DeadCanContinue,
+        DeadCanNotContinue
+    }
+}

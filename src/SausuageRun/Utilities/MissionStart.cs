@@ -1,0 +1,10 @@
+namespace SausuageRun.Utilities
+{
+    public enum MissionStart
+    {
+        New,
+        Restart,
+        ReplayWithRevive,
+        ReplayWithoutRevive
+    }
+}

@@ -1,0 +1,8 @@
+namespace SausuageRun.Utilities
+{
+    public enum MissionType
+    {
+        Regular,
+        Tutorial
+    }
+}
