@@ -138,6 +138,7 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), map);
             copy.name = source.name + "(Clone)";
+            copy.active |= source.isPrefab;
             copy.transform.SetParent(parent);
             Suspended = was;
             if (!Suspended && copy.activeInHierarchy) Load(copy);
@@ -250,6 +251,14 @@ namespace UnityEngine
             GameObject go = target is GameObject g ? g : ((Component)target).gameObject;
             while (go.transform.parent != null) go = go.transform.parent.gameObject;
             kept.Add(go);
+        }
+
+        /// <summary>Keeps an object out of play as a prefab: inactive, while its copies start active.</summary>
+        public static GameObject MakePrefab(GameObject go)
+        {
+            go.active = false;
+            go.isPrefab = true;
+            return go;
         }
 
         public static void LoadScene(string name) { sceneToLoad = name; }

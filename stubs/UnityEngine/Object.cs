@@ -41,7 +41,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true;
+        internal bool active = true, isPrefab;
         public int layer;
         public string tag = "Untagged";
 

@@ -214,8 +214,7 @@ namespace UnityEngine
             if (prefab != null) return prefab;
             bool was = Engine.Suspended;
             Engine.Suspended = true;
-            prefab = new GameObject(Path.GetFileName(path));
-            prefab.SetActive(false);
+            prefab = Engine.MakePrefab(new GameObject(Path.GetFileName(path)));
             Engine.Suspended = was;
             return prefab;
         }

@@ -105,20 +105,20 @@ namespace SausageRun.Configuration
         /// The "base" attribute maps to baseSpeed; CameraManager uses the fast base as the 0% zoom
         /// reference.
         /// </summary>
-        [XmlAttribute(AttributeName = "base", Type = typeof(float))]
+        [XmlAttribute(AttributeName = "base")]
         public float baseSpeed { get; set; }
 
-        [XmlAttribute(AttributeName = "increase", Type = typeof(float))]
+        [XmlAttribute(AttributeName = "increase")]
         public float increase { get; set; }
     }
     
     [XmlRoot(ElementName = "FastSpeed")]
     public class FastSpeed
     {
-        [XmlAttribute(AttributeName = "base", Type = typeof(float))]
+        [XmlAttribute(AttributeName = "base")]
         public float baseSpeed { get; set; }
 
-        [XmlAttribute(AttributeName = "increase", Type = typeof(float))]
+        [XmlAttribute(AttributeName = "increase")]
         public float increase { get; set; }
     }
 

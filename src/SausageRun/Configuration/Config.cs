@@ -11,7 +11,7 @@ namespace SausageRun.Configuration
     [XmlRoot(ElementName = "Config")]
     public class Config
     {
-        [XmlAttribute(AttributeName = "version", Type = typeof(float))]
+        [XmlAttribute(AttributeName = "version")]
         public float version { get; set; }
 
         [XmlElement(ElementName = "MinScoreRVCoins", Type = typeof(int))]
