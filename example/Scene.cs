@@ -67,6 +67,7 @@ public static class Scene
         cameraManager.mainCamera = Add<AspectRatio>(camera.gameObject);
         cameraManager.dampTime = 0.15f;
         cameraManager.maxSpeed = 100f;
+        cameraManager.freezeParticles = ParticlePrefab("FreezeParticles").gameObject;
 
         var canvas = Obj("Canvas");
         var gameplay = Add<GameplayUI>(canvas);
@@ -134,6 +135,7 @@ public static class Scene
         var player = Make<Player>("Player");
         player.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         player.blockLayer = 1 << 8;
+        player.walkDustPrefab = ParticlePrefab("WalkDust").gameObject;
         var sausages = Enum.GetValues(typeof(SausageType)).Cast<SausageType>().Where(t => t != SausageType.None).ToArray();
         player.bodyList = new BodyType[sausages.Length];
         foreach (var type in sausages)
@@ -313,6 +315,13 @@ public static class Scene
                 queue.Enqueue(child);
             }
             else if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract) field.SetValue(target, Activator.CreateInstance(t));
+            else if (t.IsArray && IsArt(t.GetElementType()))
+            {
+                // Art arrays (light sprites, colours of a kind) hold a few blank entries.
+                var art = Array.CreateInstance(t.GetElementType(), 3);
+                for (int i = 0; i < art.Length; i++) art.SetValue(Activator.CreateInstance(t.GetElementType()), i);
+                field.SetValue(target, art);
+            }
             else if (t.IsArray) field.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
             else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(target, Activator.CreateInstance(t));
             else if (IsData(t))
@@ -336,6 +345,8 @@ public static class Scene
             display.gameObject.AddComponent<UnityEngine.UI.Outline>();
         }
     }
+
+    static bool IsArt(Type t) { return t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Color); }
 
     static bool IsData(Type t) { return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray && !typeof(IEnumerable).IsAssignableFrom(t); }
 
