@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the game through the example's scene on a fresh data folder.</summary>
+public class GameTests
+{
+    static void StartOnFreshData()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "sausagerun-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        Environment.SetEnvironmentVariable("SAUSAGERUN_DATA", data);
+        Program.Start();
+    }
+
+    /// <summary>
+    /// The start and the first run share one scene: the game keeps static state (its obstacle pools among it)
+    /// for the whole process, as it does in the engine.
+    /// </summary>
+    [Fact]
+    public void StartReachesTheMainMenuAndTheFirstRunDiesOnTheFirstObstacle()
+    {
+        StartOnFreshData();
+        Program.Wait(3);
+        var gameplay = Singleton<GameplayUI>.Instance;
+        Assert.True(gameplay.IntroFinished);
+        Assert.Equal(SausageRun.Data.GameState.MainMenu, gameplay.CurrentState);
+        Assert.True(gameplay.mainMenu.playButton.activeInHierarchy);
+        Assert.Contains("BEST 0", Program.Show());
+        Assert.Empty(Engine.Errors);
+
+        Program.Run("click GameplayUI.play");
+        Program.Wait(4);
+        float start = Singleton<Player>.Instance.transform.position.x;
+        Program.Run("press");
+        Program.Wait(2);
+        Assert.True(Singleton<Player>.Instance.transform.position.x > start);
+        Program.Wait(10);
+        Assert.True(Assets.Project.Scripts.Utils.GameStatistics.GetDeathCount() >= 1);
+    }
+
+    [Fact]
+    public void BetterRandomStaysWithinItsInclusiveRange()
+    {
+        var seen = Enumerable.Range(0, 400).Select(i => BetterRandom.between(1, 3)).Distinct().OrderBy(v => v).ToArray();
+        Assert.Equal(new[] { 1, 2, 3 }, seen);
+    }
+
+    [Fact]
+    public void ObstacleClassRollsFollowTheirChances()
+    {
+        var data = SausageRun.Data.ObstacleClassData.Instance;
+        data.Initialize();
+        // Chances are stacked from the smallest up: 40 for class 2, then 60 for class 1.
+        var early = data.FindPriorityList(50);
+        Assert.Equal(2, early.FindClassId(0));
+        Assert.Equal(2, early.FindClassId(39));
+        Assert.Equal(1, early.FindClassId(40));
+        var late = data.FindPriorityList(5000);
+        Assert.Equal(3, late.FindClassId(24));
+        Assert.Equal(1, late.FindClassId(25));
+        Assert.Equal(2, late.FindClassId(99));
+    }
+}
