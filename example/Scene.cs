@@ -105,7 +105,8 @@ public static class Scene
         foreach (var field in typeof(ParticleManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             if (field.FieldType == typeof(Transform)) field.SetValue(particles, ParticlePrefab(field.Name));
-            else if (field.FieldType == typeof(Transform[])) field.SetValue(particles, new[] { ParticlePrefab(field.Name), ParticlePrefab(field.Name + "Small") });
+            else if (field.FieldType == typeof(Transform[]))
+                field.SetValue(particles, Enum.GetNames(typeof(DeathType)).Select(death => ParticlePrefab(field.Name + death)).ToArray());
         }
         Engine.FindAll<GameManager>(true).First().managerPrefab = particles.gameObject;
 

@@ -115,7 +115,7 @@ public class ParticleManager : Singleton<ParticleManager>
 		}
 		else
 		{
-			// Hooked and Sliced3 reuse the Crushed effect. From here on, the death type's integer
+			// Hooked and Sliced3 reuse the Squashed effect. From here on, the death type's integer
 			// value indexes each per-skin array, so array order must follow the DeathType enum
 			// order.
 			deathType = ((deathType == DeathType.Hooked || deathType == DeathType.Sliced3) ? DeathType.Squashed : deathType);
