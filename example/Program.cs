@@ -104,7 +104,8 @@ public static class Program
     public static string Show()
     {
         var writer = new StringWriter();
-        var windows = Engine.FindAll<MonoBehaviour>().Where(c => c is BaseWindow || c.GetType().Name.EndsWith("Popup") || c is SausageRun.ShopComponents.ShopTab && ((SausageRun.ShopComponents.ShopTab)c).Showing)
+        var windows = Engine.FindAll<MonoBehaviour>().Where(c => (c is BaseWindow || c.GetType().Name.EndsWith("Popup")) && (c.GetType().GetField("Visible")?.GetValue(c) ?? true).Equals(true)
+                || c is SausageRun.ShopComponents.ShopTab && ((SausageRun.ShopComponents.ShopTab)c).Showing)
             .Select(c => c.GetType().Name).Distinct();
         writer.WriteLine("[screen] open: " + string.Join(", ", windows));
         foreach (var text in Engine.FindAll<Text>().Where(t => !string.IsNullOrEmpty(t.text)))

@@ -76,6 +76,9 @@ public static class Scene
         gameplay.canvas = (RectTransform)canvas.transform;
         gameplay.ui = Make<ForegroundUI>("ForegroundUI", canvas.transform);
         gameplay.ui.Canvas = canvas.GetComponent<Canvas>();
+        // Shown by its manager and by the game-over screen alike; it sets its texts before it activates itself, so
+        // it stays active, hidden by its Visible flag.
+        gameplay.ui.TimedOfferPopup = Make<SausageRun.UI.TimedOfferPopup>("TimedOfferPopup", gameplay.ui.transform);
         gameplay.managerPrefab = Prefab("Managers");
         Add<PSDKManager>(gameplay.managerPrefab);
         Add<IAPManager>(gameplay.managerPrefab);
@@ -112,7 +115,7 @@ public static class Scene
 
         // Dialogs and popups start closed, as the scene keeps them.
         foreach (var c in built.ToList().Concat(Engine.FindAll<Component>(true)))
-            if (c is BaseWindow || c is SausageRun.UI.TimedOfferPopup || c is SausageRun.Popups.PiggyBankPopup || c is SausageRun.Popups.AchievementsPopup
+            if (c is BaseWindow || c is SausageRun.Popups.PiggyBankPopup || c is SausageRun.Popups.AchievementsPopup
                 || c is SausageRun.Components.Popups.GoldenSkinsPurchasePopup || c is Assets.Project.Scripts.Utils.UI.AchievementLockedPopup
                 || c is Assets.Project.Scripts.Utils.UI.AchievementUnlockedPopup)
                 c.gameObject.SetActive(false);
@@ -175,7 +178,7 @@ public static class Scene
     {
         var game = Make<GameManager>("GameManager");
         game.themeType = ThemeType.Kitchen;
-        game.propsPrefab = Themed(() => PlatformPrefab("Props", 60f));
+        game.propsPrefab = Themed(() => PlatformPrefab("Props", 80f));
         game.bluePlatformPrefab = Themed(() => PlatformPrefab("Blue", 20f));
         game.brownPlatformPrefab = Themed(() => PlatformPrefab("Brown", 20f));
         game.pinkPlatformPrefab = Themed(() => PlatformPrefab("Pink", 20f));
@@ -221,7 +224,7 @@ public static class Scene
         return platform.gameObject;
     }
 
-    /// <summary>A pooled obstacle: its parent with coin and power-up slots, the behaviour, and an attack collider.</summary>
+    /// <summary>A pooled obstacle: its parent with coin and power-up slots, the behaviour, and its striking parts.</summary>
     static GameObject[] Obstacle(ObstacleType type, DeathType death, Type kitchen, Type garden)
     {
         return new[] { kitchen, garden }.Select(behaviour =>
@@ -233,18 +236,65 @@ public static class Scene
             parent.powerUpSlots = new[] { Obj("PowerUp", parent.transform).transform };
             var obstacle = (ObstacleBase)Obj(behaviour.Name, parent.transform).AddComponentOfType(behaviour);
             built.Add(obstacle);
-            obstacle.type = type;
-            var attack = Add<ObstacleAttack>(Obj("Attack", obstacle.transform));
-            attack.type = type;
-            attack.deathType = death;
-            attack.obstacle = obstacle;
-            attack.parent = parent.transform;
-            Trigger(attack.gameObject, 1f, 3f, StringHelper.obstacle);
-            attack.transform.localPosition = new Vector3(0, 1.5f, 0);
-            foreach (var field in behaviour.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType == typeof(Collider2D)))
-                field.SetValue(obstacle, attack.GetComponent<Collider2D>());
+            Parts(obstacle, type, death, parent.transform);
             return parent.gameObject;
         }).ToArray();
+    }
+
+    static readonly System.Text.RegularExpressions.Regex striking = new System.Text.RegularExpressions.Regex(@"^(saw|cutter|fire|spinner|attack)0?(\d?)$");
+
+    /// <summary>
+    /// The parts that strike - saws, blades, fires, spinners, pelican and shoe attacks - each with a kinematic body and
+    /// an attack collider below it; a pelican pair or trio has a root of its own for each bird.
+    /// </summary>
+    static void Parts(ObstacleBase obstacle, ObstacleType type, DeathType death, Transform parent)
+    {
+        obstacle.type = type;
+        var fields = obstacle.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+        foreach (var field in fields.Where(f => f.FieldType == typeof(PelicanRoot)))
+        {
+            var root = Add<PelicanRoot>(Obj(field.Name, obstacle.transform));
+            field.SetValue(obstacle, root);
+            Parts(root, type, death, parent);
+        }
+        foreach (var field in fields.Where(f => f.FieldType == typeof(GameObject) && striking.IsMatch(f.Name)))
+        {
+            var part = Obj(field.Name, obstacle.transform);
+            part.AddComponent<Rigidbody2D>().isKinematic = true;
+            field.SetValue(obstacle, part);
+            var attack = Attack(part.transform, obstacle, type, death, parent, field.Name.StartsWith("saw") ? 8f : 3f);
+            fields.FirstOrDefault(f => f.FieldType == typeof(Collider2D) && f.Name == "attackCollider" + striking.Match(field.Name).Groups[2].Value)?.SetValue(obstacle, attack);
+        }
+        var animator = fields.FirstOrDefault(f => f.FieldType == typeof(Animator));
+        if (animator != null) animator.SetValue(obstacle, Obj(animator.Name, obstacle.transform).AddComponent<Animator>());
+        // A hammer strikes where it hits; a cat or a hook with whatever its animation moves.
+        var hit = fields.FirstOrDefault(f => f.Name == "hitTransform");
+        hit?.SetValue(obstacle, Obj(hit.Name, obstacle.transform).transform);
+        Transform holder = (hit?.GetValue(obstacle) as Transform) ?? (animator?.GetValue(obstacle) as Animator)?.transform ?? obstacle.transform;
+        foreach (var field in fields.Where(f => f.FieldType == typeof(Collider2D) && f.GetValue(obstacle) == null))
+            field.SetValue(obstacle, Attack(holder, obstacle, type, death, parent, 3f));
+        if (obstacle is SausageRun.Obstacles.Sink)
+        {
+            // The basin's water surface, the drowning below it and the tap's stream.
+            Trigger(obstacle.gameObject, 3f, 1f);
+            Attack(obstacle.transform, obstacle, type, death, parent, 1f);
+            var stream = Obj("WaterStream", obstacle.transform);
+            Add<SausageRun.Obstacles.SinkWaterStream>(stream);
+            Attack(stream.transform, obstacle, type, DeathType.WaterStream, parent, 3f).transform.localPosition = new Vector3(-1f, 2f, 0);
+        }
+        else if (!fields.Any(f => f.FieldType == typeof(Collider2D)) && !fields.Any(f => f.FieldType == typeof(GameObject) && striking.IsMatch(f.Name)) && !(obstacle is DoublePelican || obstacle is TriplePelican))
+            Attack(holder, obstacle, type, death, parent, 3f);
+    }
+
+    static Collider2D Attack(Transform holder, ObstacleBase obstacle, ObstacleType type, DeathType death, Transform parent, float height)
+    {
+        var attack = Add<ObstacleAttack>(Obj("Attack", holder));
+        attack.type = type;
+        attack.deathType = death;
+        attack.obstacle = obstacle;
+        attack.parent = parent;
+        Trigger(attack.gameObject, 1f, height, StringHelper.obstacle);
+        return attack.GetComponent<Collider2D>();
     }
 
     /// <summary>Skin pieces and the debug panel, which the game loads by path.</summary>

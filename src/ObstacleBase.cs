@@ -6,7 +6,6 @@ using UnityEngine;
 
 public class ObstacleBase : BaseBehavior
 {
-    [NonSerialized]
     public ObstacleType type;
     private float _anticipation;
     private float _distance_to_activate;

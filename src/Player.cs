@@ -902,7 +902,7 @@ public class Player : Singleton<Player> {
 		ParticleManager.PlayPlayerDeath(this.skinType, this.playerType, deathType, transform.position + UnityEngine.Vector3.up * 0.8f);
 
 		if(deathType != DeathType.Burned && deathType != DeathType.Drown) {
-			// Every death except Regular and Drown leaves a splatter, apart from a Sliced death
+			// Every death except Burned and Drown leaves a splatter, apart from a Sliced death
 			// caused by the sink.
 			if(deathType != DeathType.Sliced || attack.type != ObstacleType.Sink) {
 				Transform _splatter = PoolBoss.SpawnInPool(this.splatterPrefab, this.transform.position, UnityEngine.Quaternion.identity);
