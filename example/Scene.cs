@@ -163,7 +163,8 @@ public static class Scene
             body.cutTransform = bones[4];
             body.threeSliceTransforms = new List<Transform> { bones[3], bones[6] };
             body.renderer = body.model.AddComponent<SkinnedMeshRenderer>();
-            body.renderer.sharedMesh = new Mesh();
+            // The body's mesh: 600 triangles along the sausage, which the slicing deaths cut by index.
+            body.renderer.sharedMesh = new Mesh { triangles = Enumerable.Range(0, 1800).Select(i => i / 3 + i % 3).ToArray() };
             body.choppedPart = new List<GameObject>();
             foreach (var pivotName in new[] { "Hat", "Head", "Arms", "Belt", "Legs" })
             {

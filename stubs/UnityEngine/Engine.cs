@@ -130,6 +130,7 @@ namespace UnityEngine
         // Instantiation: the tree is copied with its components' serialized fields; references into the tree point at the copy.
         internal static T Clone<T>(T original, Transform parent) where T : Object
         {
+            if (!(original is GameObject) && !(original is Component)) return (T)original.Copy();
             GameObject source = original is GameObject g ? g : ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             bool was = Suspended;

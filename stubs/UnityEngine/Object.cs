@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public string name { get { return this is Component c && c.gameObject != null ? c.gameObject.name : _name; } set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else _name = value; } }
 
+        internal Object Copy() { return (Object)MemberwiseClone(); }
+
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static bool operator ==(Object x, Object y) { return IsNull(x) ? IsNull(y) : !IsNull(y) && ReferenceEquals(x, y); }
@@ -77,13 +79,15 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
-            Collect(transform, includeInactive, found);
+            found.AddRange(components.OfType<T>());
+            foreach (Transform child in transform.children.ToArray()) Collect(child, includeInactive, found);
             return found.ToArray();
         }
 
+        /// <summary>Children count as active when they and their parents up to the searched object are active themselves.</summary>
         static void Collect<T>(Transform t, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!includeInactive && !t.gameObject.activeSelf) return;
             found.AddRange(t.gameObject.components.OfType<T>());
             foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, found);
         }
