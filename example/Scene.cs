@@ -119,6 +119,10 @@ public static class Scene
                 || c is SausageRun.Components.Popups.GoldenSkinsPurchasePopup || c is Assets.Project.Scripts.Utils.UI.AchievementLockedPopup
                 || c is Assets.Project.Scripts.Utils.UI.AchievementUnlockedPopup)
                 c.gameObject.SetActive(false);
+        var menu = gameplay.mainMenu;
+        foreach (var hidden in new[] { gameplay.hud.MainMenuDisplay, gameplay.ui.loadingIndicator, gameplay.ui.tutorial.parent, managers.GetComponent<SausageRun.Managers.CoinGiftManager>().Animator.gameObject,
+                     menu.trialButton, menu.closeTrialButton, menu.trialName, menu.trialParticles })
+            hidden.SetActive(false);
         skinShop.SkinFramePrefab.gameObject.SetActive(false);
         sausageShop.SausageFramePrefab.gameObject.SetActive(false);
 
@@ -389,12 +393,14 @@ public static class Scene
     static void Languages(GameObject go)
     {
         if (go.GetComponent<TextDisplayPack>() == null) go.AddComponent<TextDisplayPack>();
+        go.AddComponent<UnityEngine.UI.Outline>();
         foreach (SausageRun.Data.LanguageType language in Enum.GetValues(typeof(SausageRun.Data.LanguageType)))
         {
             var display = Obj(language.ToString(), go.transform).AddComponent<TextDisplay>();
             display.Language = language;
             display.Text = display.gameObject.AddComponent<UnityEngine.UI.Text>();
             display.gameObject.AddComponent<UnityEngine.UI.Outline>();
+            display.gameObject.AddComponent<UnityEngine.UI.Extensions.NicerOutline>();
         }
     }
 
