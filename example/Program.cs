@@ -107,7 +107,8 @@ public static class Program
         var windows = Engine.FindAll<MonoBehaviour>().Where(c => (c is BaseWindow || c.GetType().Name.EndsWith("Popup")) && (c.GetType().GetField("Visible")?.GetValue(c) ?? true).Equals(true)
                 || c is SausageRun.ShopComponents.ShopTab && ((SausageRun.ShopComponents.ShopTab)c).Showing)
             .Select(c => c.GetType().Name).Distinct();
-        writer.WriteLine("[screen] open: " + string.Join(", ", windows));
+        var gameplay = Singleton<GameplayUI>.Instance;
+        writer.WriteLine("[screen] " + (gameplay == null ? "" : gameplay.CurrentState + "; ") + "open: " + string.Join(", ", windows));
         foreach (var text in Engine.FindAll<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
             writer.WriteLine("  " + Path(text.transform) + ": " + text.text);
         return writer.ToString();

@@ -119,9 +119,11 @@ public static class Scene
                 || c is SausageRun.Components.Popups.GoldenSkinsPurchasePopup || c is Assets.Project.Scripts.Utils.UI.AchievementLockedPopup
                 || c is Assets.Project.Scripts.Utils.UI.AchievementUnlockedPopup)
                 c.gameObject.SetActive(false);
+        gameplay.hud.pauseButton.gameObject.AddComponent<UnityEngine.UI.Button>();
+        Make<UnityEngine.UI.Text>("Text", gameplay.hud.InterstitialTap.transform);
         var menu = gameplay.mainMenu;
         foreach (var hidden in new[] { gameplay.hud.MainMenuDisplay, gameplay.ui.loadingIndicator, gameplay.ui.tutorial.parent, managers.GetComponent<SausageRun.Managers.CoinGiftManager>().Animator.gameObject,
-                     menu.trialButton, menu.closeTrialButton, menu.trialName, menu.trialParticles })
+                     menu.trialButton, menu.closeTrialButton, menu.trialName, menu.trialParticles, gameplay.hud.InterstitialTap })
             hidden.SetActive(false);
         skinShop.SkinFramePrefab.gameObject.SetActive(false);
         sausageShop.SausageFramePrefab.gameObject.SetActive(false);

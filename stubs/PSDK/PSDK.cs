@@ -92,11 +92,11 @@ namespace TabTale.Plugins.PSDK
             Engine.Step += once;
         }
 
-        /// <summary>Ready on a later frame, answering the start with a restart of the app.</summary>
+        /// <summary>Ready on a later frame; the first set-up of the app's run answers with a restart of the app.</summary>
         public bool Setup(string configJson = null, string language = null)
         {
+            if (!setUp) Later(() => Events.onResumeEvent?.Invoke(AppLifeCycleResumeState.ALCRS_RESTART_APP));
             setUp = true;
-            Later(() => Events.onResumeEvent?.Invoke(AppLifeCycleResumeState.ALCRS_RESTART_APP));
             return true;
         }
 
