@@ -17,12 +17,8 @@ public class GameTests
         Program.Start();
     }
 
-    /// <summary>
-    /// The start and the first run share one scene: the game keeps static state (its obstacle pools among it)
-    /// for the whole process, as it does in the engine.
-    /// </summary>
     [Fact]
-    public void StartReachesTheMainMenuAndTheFirstRunDiesOnTheFirstObstacle()
+    public void StartReachesTheMainMenu()
     {
         StartOnFreshData();
         Program.Wait(3);
@@ -32,15 +28,22 @@ public class GameTests
         Assert.True(gameplay.mainMenu.playButton.activeInHierarchy);
         Assert.Contains("BEST 0", Program.Show());
         Assert.Empty(Engine.Errors);
+    }
 
+    [Fact]
+    public void FirstRunPassesTheTutorialObstacleThenScores()
+    {
+        StartOnFreshData();
+        Program.Wait(3);
         Program.Run("click GameplayUI.play");
         Program.Wait(4);
         float start = Singleton<Player>.Instance.transform.position.x;
         Program.Run("press");
         Program.Wait(2);
         Assert.True(Singleton<Player>.Instance.transform.position.x > start);
-        Program.Wait(10);
-        Assert.True(Assets.Project.Scripts.Utils.GameStatistics.GetDeathCount() >= 1);
+        Program.Wait(7);
+        Assert.False(GameplayUI.isTutorialEnabled);
+        Assert.True(Singleton<Player>.Instance.score > 0);
     }
 
     [Fact]

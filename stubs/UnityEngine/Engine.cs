@@ -264,8 +264,12 @@ namespace UnityEngine
 
         public static void LoadScene(string name) { sceneToLoad = name; }
 
+        /// <summary>A new start of the app: everything of the last one is gone.</summary>
         public static void Reset()
         {
+            SceneUnloading?.Invoke();
+            foreach (var o in objects) o.destroyed = true;
+            foreach (var c in components) c.destroyed = true;
             objects.Clear();
             components.Clear();
             pendingDestroy.Clear();
