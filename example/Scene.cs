@@ -120,6 +120,9 @@ public static class Scene
                 || c is Assets.Project.Scripts.Utils.UI.AchievementUnlockedPopup)
                 c.gameObject.SetActive(false);
         gameplay.hud.pauseButton.gameObject.AddComponent<UnityEngine.UI.Button>();
+        // The pause panel's debug rows, shown in development builds.
+        Obj("Debug", gameplay.ui.pausePanel.transform);
+        Obj("Debug02", gameplay.ui.pausePanel.transform);
         Make<UnityEngine.UI.Text>("Text", gameplay.hud.InterstitialTap.transform);
         var menu = gameplay.mainMenu;
         foreach (var hidden in new[] { gameplay.hud.MainMenuDisplay, gameplay.ui.loadingIndicator, gameplay.ui.tutorial.parent, managers.GetComponent<SausageRun.Managers.CoinGiftManager>().Animator.gameObject,

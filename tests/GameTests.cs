@@ -9,6 +9,18 @@ using Xunit;
 /// <summary>Runs the game through the example's scene on a fresh data folder.</summary>
 public class GameTests
 {
+    static void Play(params string[] commands)
+    {
+        foreach (var command in commands) Program.Run(command);
+    }
+
+    /// <summary>A first run through the tutorial: after it the sausage runs for real.</summary>
+    static void PassTutorial()
+    {
+        Play("wait 3", "click GameplayUI.play", "wait 4", "press", "wait 8.5");
+        Assert.False(GameplayUI.isTutorialEnabled);
+    }
+
     static void StartOnFreshData()
     {
         string data = Path.Combine(Path.GetTempPath(), "sausagerun-tests", Guid.NewGuid().ToString("N"));
@@ -44,6 +56,50 @@ public class GameTests
         Program.Wait(7);
         Assert.False(GameplayUI.isTutorialEnabled);
         Assert.True(Singleton<Player>.Instance.score > 0);
+    }
+
+    [Fact]
+    public void DeathOffersOneContinueThenGameOverAndPlayAgain()
+    {
+        StartOnFreshData();
+        PassTutorial();
+        Play("wait 4", "click TimedOfferPopup.Hide", "wait 3");
+        var player = Singleton<Player>.Instance;
+        Assert.False(player.isAlive);
+        Assert.Equal(1, Assets.Project.Scripts.Utils.GameStatistics.GetDeathCount());
+        Assert.Contains("ContinueUI", Program.Show());
+
+        Play("click ContinueUI.revive", "wait 1.5");
+        Assert.True(player.isAlive);
+        Assert.True(Assets.Project.Scripts.Utils.RunData.ReviveUsed);
+        Play("wait 15");
+        Assert.False(player.isAlive);
+        Assert.False(Assets.Project.Scripts.Utils.AttemptContinueOption.CheckShouldShow());
+        Assert.DoesNotContain("ContinueUI", Program.Show());
+        Assert.True(player.bestScore > 0);
+
+        Play("click GameplayUI.playAgain", "wait 1");
+        Assert.Equal(SausageRun.Data.GameState.InGame, Singleton<GameplayUI>.Instance.CurrentState);
+        Assert.True(player.isAlive);
+    }
+
+    [Fact]
+    public void PauseFreezesTheRunAndResumeCountsDown()
+    {
+        StartOnFreshData();
+        Play("wait 3", "click GameplayUI.debugGodMode");
+        PassTutorial();
+        Play("click GameplayUI.pause", "wait 0.5");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("PauseUI", Program.Show());
+        Play("back", "wait 0.5");
+        Assert.DoesNotContain("PauseUI", Program.Show());
+        Play("wait 4");
+        Assert.Equal(1f, Time.timeScale);
+        Play("app pause", "wait 0.5");
+        Assert.Contains("PauseUI", Program.Show());
+        Play("app resume", "wait 1");
+        Assert.Contains("PauseUI", Program.Show());
     }
 
     [Fact]
