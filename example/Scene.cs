@@ -378,8 +378,8 @@ public static class Scene
             else if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract) field.SetValue(target, Activator.CreateInstance(t));
             else if (t.IsArray && IsArt(t.GetElementType()))
             {
-                // Art arrays (light sprites, colours of a kind) hold a few blank entries.
-                var art = Array.CreateInstance(t.GetElementType(), 3);
+                // Art arrays (light sprites, colours, one sprite a skin) hold a blank entry for each skin.
+                var art = Array.CreateInstance(t.GetElementType(), Enum.GetValues(typeof(SkinType)).Length);
                 for (int i = 0; i < art.Length; i++) art.SetValue(Activator.CreateInstance(t.GetElementType()), i);
                 field.SetValue(target, art);
             }
