@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>Runs the game through the example's scene on a fresh data folder.</summary>
 public class GameTests
 {
-    static void Play(params string[] commands)
+    public static void Play(params string[] commands)
     {
         foreach (var command in commands) Program.Run(command);
     }
@@ -21,12 +21,14 @@ public class GameTests
         Assert.False(GameplayUI.isTutorialEnabled);
     }
 
-    static void StartOnFreshData()
+    /// <summary>Starts the app on the given data folder, or on a new one; returns the folder.</summary>
+    public static string StartOnFreshData(string data = null)
     {
-        string data = Path.Combine(Path.GetTempPath(), "sausagerun-tests", Guid.NewGuid().ToString("N"));
+        data = data ?? Path.Combine(Path.GetTempPath(), "sausagerun-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Environment.SetEnvironmentVariable("SAUSAGERUN_DATA", data);
         Program.Start();
+        return data;
     }
 
     [Fact]
