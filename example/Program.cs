@@ -83,11 +83,21 @@ public static class Program
         var handler = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .Where(m => m.Name == method && m.GetParameters().Length <= (argument == null ? 0 : 1))
             .OrderByDescending(m => m.GetParameters().Length).FirstOrDefault();
+        if (handler == null && component is Button button && method == "onClick")
+        {
+            // A button wired in code: its listeners run.
+            button.onClick.Invoke();
+            return;
+        }
         if (handler == null)
         {
             Console.WriteLine("no handler " + target);
             return;
         }
+        // A toggle's handler reads the toggle, so tapping it flips it first (toggleSFX flips sfxToggle).
+        var toggle = component.GetType().GetFields().FirstOrDefault(f => f.FieldType == typeof(Toggle)
+            && string.Equals(method, "toggle" + f.Name.Replace("Toggle", ""), StringComparison.OrdinalIgnoreCase))?.GetValue(component) as Toggle;
+        if (toggle != null) toggle.isOn = !toggle.isOn;
         object[] values = handler.GetParameters().Select(p => Convert(argument, p.ParameterType)).ToArray();
         object result = Engine.Invoke(component, method, values);
         if (result is System.Collections.Generic.IEnumerator<float> routine) MovementEffects.Timing.RunCoroutine(routine);
