@@ -21,6 +21,14 @@ public class GameTests
         Assert.False(GameplayUI.isTutorialEnabled);
     }
 
+    /// <summary>Runs on, finger down, until an obstacle kills the sausage.</summary>
+    static void RunUntilDeath(Player player)
+    {
+        for (int i = 0; i < 120 && player.isAlive; i++) Play("press", "wait 0.5");
+        Play("release");
+        Assert.False(player.isAlive);
+    }
+
     /// <summary>Starts the app on the given data folder, or on a new one; returns the folder.</summary>
     public static string StartOnFreshData(string data = null)
     {
@@ -65,8 +73,9 @@ public class GameTests
     {
         StartOnFreshData();
         PassTutorial();
-        Play("wait 4", "click TimedOfferPopup.Hide", "wait 3");
         var player = Singleton<Player>.Instance;
+        RunUntilDeath(player);
+        Play("wait 2", "click TimedOfferPopup.Hide", "wait 3");
         Assert.False(player.isAlive);
         Assert.Equal(1, Assets.Project.Scripts.Utils.GameStatistics.GetDeathCount());
         Assert.Contains("ContinueUI", Program.Show());
@@ -74,8 +83,8 @@ public class GameTests
         Play("click ContinueUI.revive", "wait 1.5");
         Assert.True(player.isAlive);
         Assert.True(Assets.Project.Scripts.Utils.RunData.ReviveUsed);
-        Play("wait 15");
-        Assert.False(player.isAlive);
+        RunUntilDeath(player);
+        Play("wait 3");
         Assert.False(Assets.Project.Scripts.Utils.AttemptContinueOption.CheckShouldShow());
         Assert.DoesNotContain("ContinueUI", Program.Show());
         Assert.True(player.bestScore > 0);
