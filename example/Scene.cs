@@ -319,6 +319,12 @@ public static class Scene
             panel.LanguageButton = Add<DebugLanguageButton>(Obj("LanguageButton", panel.transform));
             panel.LanguageButton.gameObject.AddComponent<UnityEngine.UI.Button>();
             Make<UnityEngine.UI.Text>("Text", panel.LanguageButton.transform);
+            // The test buttons: one a power-up and one an obstacle, and the theme button that cycles.
+            foreach (ItemType item in Enum.GetValues(typeof(ItemType)))
+                TestButton<ItemTestButton>("Item-" + item, panel.transform, "Items").Type = item;
+            foreach (ObstacleType obstacle in Enum.GetValues(typeof(ObstacleType)))
+                TestButton<ObstacleTestButton>("Obstacle-" + obstacle, panel.transform, "Obstacles").Type = obstacle;
+            TestButton<ThemeTestButton>("Theme", panel.transform, "Themes");
             Fill();
             prefab = panel.gameObject;
         }
@@ -330,6 +336,16 @@ public static class Scene
         }
         Engine.Suspended = was;
         return prefab;
+    }
+
+    static T TestButton<T>(string name, Transform panel, string group) where T : Component
+    {
+        Transform parent = panel.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == group) ?? Obj(group, panel).transform;
+        var button = Obj(name, parent);
+        button.AddComponent<UnityEngine.UI.Button>();
+        button.AddComponent<UnityEngine.UI.Image>();
+        Make<UnityEngine.UI.Text>("Text", button.transform);
+        return Add<T>(button);
     }
 
     /// <summary>Gives every empty serialized reference a blank placeholder of its type, pointing at the scene's own behaviour where there is one.</summary>

@@ -114,6 +114,38 @@ public class GameTests
     }
 
     [Fact]
+    public void PickedUpFridgeFreezesForItsConfiguredTime()
+    {
+        StartOnFreshData();
+        Play("wait 3", "click GameplayUI.debugGodMode", "click DebugMenu.ShowPanel", "click Button[Item-Fridge].onClick");
+        Assert.Equal(ItemType.Fridge, Singleton<GameManager>.Instance.modifierTest);
+        PassTutorial();
+        var player = Singleton<Player>.Instance;
+        for (int i = 0; i < 120 && !player.isFridgeActive; i++) Play("wait 0.25");
+        Assert.True(player.isFridgeActive);
+        Assert.Contains("FROZEN!", Program.Show());
+        Play("wait " + (ConfigManager.getModifier(ItemType.Fridge).duration + 0.5f));
+        Assert.False(player.isFridgeActive);
+    }
+
+    [Fact]
+    public void BackKeyClosesTheTopmostWindowFirst()
+    {
+        StartOnFreshData();
+        Play("wait 3", "click GameplayUI.openCoinShop", "wait 1", "click GameplayUI.showMoreApps", "wait 1");
+        Assert.Contains("WarningUI", Program.Show());
+        Play("back", "wait 1");
+        Assert.DoesNotContain("WarningUI", Program.Show());
+        Assert.Contains("CoinShopUI", Program.Show());
+        Play("back", "wait 1");
+        Assert.DoesNotContain("CoinShopUI", Program.Show());
+        Play("click GameplayUI.openSettings", "wait 1", "click SettingsUI.openTutorial", "wait 1", "back", "wait 1");
+        Assert.Contains("SettingsUI", Program.Show());
+        Play("back", "wait 1");
+        Assert.DoesNotContain("SettingsUI", Program.Show());
+    }
+
+    [Fact]
     public void BetterRandomStaysWithinItsInclusiveRange()
     {
         var seen = Enumerable.Range(0, 400).Select(i => BetterRandom.between(1, 3)).Distinct().OrderBy(v => v).ToArray();
