@@ -24,7 +24,7 @@ public class CoinTests
         GameTests.Play("network off", "wait 1");
         Assert.DoesNotContain("$0.99", Program.Show());
         Assert.Contains("Unavailable", Program.Show());
-        GameTests.Play("click CoinShopUI.buyCoinsSmallClick", "wait 1");
+        GameTests.Play("click CoinShopUI.buyCoinsSmallClick", "wait 1", "network on");
         Assert.Equal(1000, Player.coins);
     }
 

@@ -29,6 +29,18 @@ public class GameTests
         Assert.False(player.isAlive);
     }
 
+    /// <summary>Answers the popups a game over may bring before the continue offer: offers, unlocked skins, achievements.</summary>
+    public static void ClosePopups()
+    {
+        for (int i = 0; i < 8; i++)
+        {
+            Play("wait 1");
+            string screen = Program.Show();
+            foreach (var popup in new[] { "TimedOfferPopup", "AchievementUnlockedPopup", "AchievementsPopup", "PiggyBankPopup" })
+                if (screen.Contains(popup)) Play("click " + popup + ".Hide");
+        }
+    }
+
     /// <summary>Starts the app on the given data folder, or on a new one; returns the folder.</summary>
     public static string StartOnFreshData(string data = null)
     {
@@ -75,7 +87,7 @@ public class GameTests
         PassTutorial();
         var player = Singleton<Player>.Instance;
         RunUntilDeath(player);
-        Play("wait 2", "click TimedOfferPopup.Hide", "wait 3");
+        ClosePopups();
         Assert.False(player.isAlive);
         Assert.Equal(1, Assets.Project.Scripts.Utils.GameStatistics.GetDeathCount());
         Assert.Contains("ContinueUI", Program.Show());

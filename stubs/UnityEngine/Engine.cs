@@ -25,7 +25,6 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Exceptions thrown by the game's messages, printed as Unity's console would.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
-        public static int FrameCount;
 
         internal static void Register(GameObject go) { objects.Add(go); }
 
@@ -394,7 +393,6 @@ namespace UnityEngine
         /// <summary>Runs one rendered frame of dt seconds: fixed steps, Start, Update, coroutines, MEC, tweens, LateUpdate, destruction.</summary>
         public static void Frame(float dt)
         {
-            FrameCount++;
             Time.Advance(dt);
             fixedTime += Time.deltaTime;
             while (fixedTime >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)

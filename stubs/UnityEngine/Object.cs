@@ -166,7 +166,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get { return _parent; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
 
         public void SetParent(Transform value)
         {
@@ -178,7 +177,6 @@ namespace UnityEngine
             if (was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !was);
         }
 
-        public Transform GetChild(int index) { return children[index]; }
         public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
