@@ -288,9 +288,10 @@ public static class Scene
             // The basin's water surface, the drowning below it and the tap's stream.
             Trigger(obstacle.gameObject, 3f, 1f);
             Attack(obstacle.transform, obstacle, type, death, parent, 1f);
-            var stream = Obj("WaterStream", obstacle.transform);
-            Add<SausageRun.Obstacles.SinkWaterStream>(stream);
-            Attack(stream.transform, obstacle, type, DeathType.WaterStream, parent, 3f).transform.localPosition = new Vector3(-1f, 2f, 0);
+            var stream = Attack(obstacle.transform, obstacle, type, DeathType.WaterStream, parent, 3f);
+            stream.name = "WaterStream";
+            stream.transform.localPosition = new Vector3(-1f, 2f, 0);
+            Add<SausageRun.Obstacles.SinkWaterStream>(stream.gameObject);
         }
         else if (!fields.Any(f => f.FieldType == typeof(Collider2D)) && !fields.Any(f => f.FieldType == typeof(GameObject) && striking.IsMatch(f.Name)) && !(obstacle is DoublePelican || obstacle is TriplePelican))
             Attack(holder, obstacle, type, death, parent, 3f);

@@ -125,6 +125,21 @@ public class GameTests
         Assert.Contains("PauseUI", Program.Show());
     }
 
+    [Theory]
+    [InlineData(ObstacleType.Dicer)]
+    [InlineData(ObstacleType.Hook)]
+    [InlineData(ObstacleType.Cat)]
+    [InlineData(ObstacleType.Sink3)]
+    public void ObstacleChosenOnTheDebugPanelKillsTheSausage(ObstacleType type)
+    {
+        StartOnFreshData();
+        Play("wait 3", "click DebugMenu.ShowPanel", "click Button[Obstacle-" + type + "].onClick");
+        PassTutorial();
+        RunUntilDeath(Singleton<Player>.Instance);
+        Assert.Equal(type, Assets.Project.Scripts.Utils.RunData.Killer);
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void PickedUpFridgeFreezesForItsConfiguredTime()
     {
