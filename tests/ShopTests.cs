@@ -31,6 +31,9 @@ public class ShopTests
         Assert.Contains("CoinShopUI", Program.Show());
         Assert.False(ItemManager.isAvailable(SkinType.Ninja));
         Assert.Equal(0, Player.coins);
+        Assert.False(Assets.Project.Scripts.Utils.CheckShopHighlight.ForSkins());
+        GameTests.Play("click DebugMenu.ShowPanel", "click DebugPanel.AddCoins 25");
+        Assert.True(Assets.Project.Scripts.Utils.CheckShopHighlight.ForSkins());
     }
 
     [Fact]
