@@ -74,7 +74,8 @@ public static class Program
             objectName = typeName.Substring(bracket + 1, typeName.Length - bracket - 2);
             typeName = typeName.Substring(0, bracket);
         }
-        var component = Engine.FindAll<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName && (objectName == null || c.name == objectName));
+        // A closed popup is opened by a button elsewhere, so its Show is reached while it is inactive.
+        var component = Engine.FindAll<MonoBehaviour>(method == "Show").FirstOrDefault(c => c.GetType().Name == typeName && (objectName == null || c.name == objectName));
         if (component == null)
         {
             Console.WriteLine("nothing active of " + target.Substring(0, dot));
