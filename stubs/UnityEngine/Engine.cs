@@ -369,7 +369,9 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && a.Overlaps(b) && a.attachedRigidbody != b.attachedRigidbody) now.Add((a, b));
+                    // As in Unity: a trigger is involved, one of the two has a body, and they are not parts of the same body.
+                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    if ((a.isTrigger || b.isTrigger) && (bodyA != null || bodyB != null) && bodyA != bodyB && a.Overlaps(b)) now.Add((a, b));
                 }
             foreach (var pair in now)
             {
