@@ -188,6 +188,7 @@ public static class Scene
     {
         var game = Make<GameManager>("GameManager");
         game.themeType = ThemeType.Kitchen;
+        game.obstacleTest = ObstacleType.None;
         game.propsPrefab = Themed(() => PlatformPrefab("Props", 80f));
         game.bluePlatformPrefab = Themed(() => PlatformPrefab("Blue", 20f));
         game.brownPlatformPrefab = Themed(() => PlatformPrefab("Brown", 20f));
@@ -277,9 +278,11 @@ public static class Scene
         }
         var animator = fields.FirstOrDefault(f => f.FieldType == typeof(Animator));
         if (animator != null) animator.SetValue(obstacle, Obj(animator.Name, obstacle.transform).AddComponent<Animator>());
-        // A hammer strikes where it hits; a cat or a hook with whatever its animation moves.
+        // A hammer strikes with its head, which the 90 degree swing lays on the ground in front of it;
+        // a cat or a hook with whatever its animation moves.
         var hit = fields.FirstOrDefault(f => f.Name == "hitTransform");
         hit?.SetValue(obstacle, Obj(hit.Name, obstacle.transform).transform);
+        if (hit != null) ((Transform)hit.GetValue(obstacle)).localPosition = new Vector3(0, 1.5f, 0);
         Transform holder = (hit?.GetValue(obstacle) as Transform) ?? (animator?.GetValue(obstacle) as Animator)?.transform ?? obstacle.transform;
         foreach (var field in fields.Where(f => f.FieldType == typeof(Collider2D) && f.GetValue(obstacle) == null))
             field.SetValue(obstacle, Attack(holder, obstacle, type, death, parent, 3f));

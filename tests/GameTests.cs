@@ -21,10 +21,10 @@ public class GameTests
         Assert.False(GameplayUI.isTutorialEnabled);
     }
 
-    /// <summary>Runs on, finger down, until an obstacle kills the sausage.</summary>
-    static void RunUntilDeath(Player player)
+    /// <summary>Runs on, finger down, until an obstacle kills the sausage within the given seconds.</summary>
+    static void RunUntilDeath(Player player, int seconds = 60)
     {
-        for (int i = 0; i < 120 && player.isAlive; i++) Play("press", "wait 0.5");
+        for (int i = 0; i < seconds * 2 && player.isAlive; i++) Play("press", "wait 0.5");
         Play("release");
         Assert.False(player.isAlive);
     }
@@ -125,17 +125,38 @@ public class GameTests
         Assert.Contains("PauseUI", Program.Show());
     }
 
+    [Fact]
+    public void ARunWithoutTheDebugPanelMeetsSeveralObstacleKinds()
+    {
+        StartOnFreshData();
+        Play("wait 3", "click GameplayUI.debugGodMode");
+        PassTutorial();
+        var tutorial = Engine.FindAll<ObstacleBase>().ToList();
+        var kinds = new System.Collections.Generic.HashSet<ObstacleType>();
+        Play("press");
+        for (int i = 0; i < 20; i++)
+        {
+            Play("wait 1");
+            kinds.UnionWith(Engine.FindAll<ObstacleBase>().Except(tutorial).Select(o => o.type));
+        }
+        Assert.True(kinds.Count > 1);
+    }
+
     [Theory]
     [InlineData(ObstacleType.Dicer)]
     [InlineData(ObstacleType.Hook)]
     [InlineData(ObstacleType.Cat)]
     [InlineData(ObstacleType.Sink3)]
+    [InlineData(ObstacleType.Hammer)]
     public void ObstacleChosenOnTheDebugPanelKillsTheSausage(ObstacleType type)
     {
         StartOnFreshData();
-        Play("wait 3", "click DebugMenu.ShowPanel", "click Button[Obstacle-" + type + "].onClick");
+        Play("wait 3", "click DebugMenu.ShowPanel", "click Button[Theme].onClick", "click Button[Obstacle-" + type + "].onClick", "click GameplayUI.debugGodMode");
         PassTutorial();
-        RunUntilDeath(Singleton<Player>.Instance);
+        // The run after a restart is in the kitchen that the panel chose; the first obstacle is met before full speed.
+        Play("click GameplayUI.pause", "click PauseUI.reset", "wait 4", "press", "wait 1", "click GameplayUI.debugGodMode");
+        Assert.Equal(ThemeType.Kitchen, Singleton<GameManager>.Instance.themeType);
+        RunUntilDeath(Singleton<Player>.Instance, 10);
         Assert.Equal(type, Assets.Project.Scripts.Utils.RunData.Killer);
         Assert.Empty(Engine.Errors);
     }
@@ -151,8 +172,16 @@ public class GameTests
         for (int i = 0; i < 120 && !player.isFridgeActive; i++) Play("wait 0.25");
         Assert.True(player.isFridgeActive);
         Assert.Contains("FROZEN!", Program.Show());
-        Play("wait " + (ConfigManager.getModifier(ItemType.Fridge).duration + 0.5f));
+        // A fridge picked up while frozen starts the freeze again.
+        float frozen = 0, last = player.fridgeTimer;
+        for (int i = 0; i < 200 && player.isFridgeActive; i++)
+        {
+            Play("wait 0.25");
+            frozen = player.fridgeTimer > last ? 0 : frozen + 0.25f;
+            last = player.fridgeTimer;
+        }
         Assert.False(player.isFridgeActive);
+        Assert.InRange(frozen, ConfigManager.getModifier(ItemType.Fridge).duration - 0.5f, ConfigManager.getModifier(ItemType.Fridge).duration + 0.5f);
     }
 
     [Fact]
