@@ -61,6 +61,7 @@ public class MenuTests
         GameTests.Play("click Button[LanguageButton].onClick", "wait 0.5");
         Assert.Equal(LanguageType.Japanese, Singleton<GameplayUI>.Instance.Language);
         Assert.DoesNotContain("BEST 0", Program.Show());
+        Assert.Contains("ベスト 0", Program.Show());
         GameTests.Play("click Button[LanguageButton].onClick", "click Button[LanguageButton].onClick", "wait 0.5");
         Assert.Equal(LanguageType.English, Singleton<GameplayUI>.Instance.Language);
     }
