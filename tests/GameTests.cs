@@ -173,7 +173,7 @@ public class GameTests
         Assert.True(player.isFridgeActive);
         Assert.Contains("FROZEN!", Program.Show());
         // A fridge picked up while frozen starts the freeze again.
-        float frozen = 0, last = player.fridgeTimer;
+        float frozen = 0, last = player.fridgeTimer, duration = ConfigManager.getModifier(ItemType.Fridge).duration;
         for (int i = 0; i < 200 && player.isFridgeActive; i++)
         {
             Play("wait 0.25");
@@ -181,7 +181,7 @@ public class GameTests
             last = player.fridgeTimer;
         }
         Assert.False(player.isFridgeActive);
-        Assert.InRange(frozen, ConfigManager.getModifier(ItemType.Fridge).duration - 0.5f, ConfigManager.getModifier(ItemType.Fridge).duration + 0.5f);
+        Assert.InRange(frozen, duration - 0.5f, duration + 0.5f);
     }
 
     [Fact]
