@@ -120,9 +120,17 @@ public static class Program
             .Select(c => c.GetType().Name).Distinct();
         var gameplay = Singleton<GameplayUI>.Instance;
         writer.WriteLine("[screen] " + (gameplay == null ? "" : gameplay.CurrentState + "; ") + "open: " + string.Join(", ", windows));
-        foreach (var text in Engine.FindAll<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+        foreach (var text in Engine.FindAll<Text>().Where(t => !string.IsNullOrEmpty(t.text) && !InHiddenShop(t.transform)))
             writer.WriteLine("  " + Path(text.transform) + ": " + text.text);
         return writer.ToString();
+    }
+
+    /// <summary>A shop tab that is not showing stays off the screen.</summary>
+    static bool InHiddenShop(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (t.GetComponent<SausageRun.ShopComponents.ShopTab>() is SausageRun.ShopComponents.ShopTab tab && !tab.Showing) return true;
+        return false;
     }
 
     static string Path(Transform t)

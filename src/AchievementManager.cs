@@ -55,11 +55,14 @@ public static class AchievementManager
         string anType = StringHelper.GetAchievementKey(type);
         if (!PlayerPrefs.HasKey(keyResult) || PlayerPrefs.GetFloat(keyResult) != progress)
         {
-            // The value is stored before reporting so repeated calls do not report it again. The
-            // callback stores it whether or not the report succeeded.
+            // The value is stored before reporting so repeated calls do not report it again. A
+            // failed report clears it, so a later call reports it again.
             PlayerPrefs.SetFloat(keyResult, progress);
             Social.ReportProgress (anType, progress, (bool success) => {
-                PlayerPrefs.SetFloat(keyResult, progress);
+                if (success)
+                    PlayerPrefs.SetFloat(keyResult, progress);
+                else
+                    PlayerPrefs.DeleteKey(keyResult);
                 PlayerPrefs.Save();
             });
         }
@@ -155,6 +158,15 @@ public static class AchievementManager
             case ObstacleType.TripleGuillotine:
             case ObstacleType.DoubleGuillotine:
                 type = ObstacleType.Guillotine;
+                break;
+            case ObstacleType.Guillotine:
+            case ObstacleType.Slicer:
+            case ObstacleType.VerticalSaw:
+            case ObstacleType.Dicer:
+            case ObstacleType.DoubleVerticalSaw:
+            case ObstacleType.Burner:
+            case ObstacleType.Hammer:
+            case ObstacleType.RotatingKnives:
                 break;
             default: return;
         }

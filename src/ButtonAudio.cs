@@ -34,11 +34,11 @@ public class ButtonAudio : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
 
 	public void OnPointerUp(PointerEventData eventData)
 	{
-		press ();
+		release ();
 	}
 
 	public void OnPointerDown(PointerEventData eventData)
 	{
-		release ();
+		press ();
 	}
 }

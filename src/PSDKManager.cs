@@ -256,8 +256,8 @@ public class PSDKManager : Singleton<PSDKManager>
     public bool showRewardVideo()
     {
         var adReady = IsRewardVideoReady();
-        // ShowAd is called even when the ad is not ready, and throws if the service is still null.
-        var adPlayed = rewardedAdsService.ShowAd();
+        // ShowAd is called only when the ad is ready, so a missing service is never used.
+        var adPlayed = adReady && rewardedAdsService.ShowAd();
         return adReady && adPlayed;
     }
 

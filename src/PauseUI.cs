@@ -119,8 +119,10 @@ public class PauseUI : BaseWindow
 	public void debugResetPlayerPrefs()
 	{
 		// Clears every saved value, then reloads the gameplay scene so nothing keeps using cached
-		// state.
+		// state. As in reset, the window closes and time runs again so the new run is not frozen.
 		PlayerPrefs.DeleteAll();
+		closeWindow();
+		Time.timeScale = 1f;
 		SceneManager.LoadScene(StringHelper.gameplay);
 	}
 

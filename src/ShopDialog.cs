@@ -116,8 +116,9 @@ public class ShopDialog : BaseWindow
 
 			if(info.IsAchievementBased)
 			{
-				// Achievement skins are unlocked only by achievements; this throws while
-				// lockInterface is still true, so the lock is never released.
+				// Achievement skins are unlocked only by achievements; the lock is released
+				// before this throws.
+				GameplayUI.lockInterface = false;
 				throw new System.ArgumentException("cannot buy achievement skin");
 			}
 

@@ -271,7 +271,7 @@ public class SkinFrame : BaseBehavior, IPointerClickHandler
 
         // The trial marker shows only for a trial skin that is not owned, and only while the shop
         // is showing.
-        this.trial.SetActiveCustom(IsTrialSkin && !_isAvailable && this.Shop.Showing);
+        this.trial.SetActiveCustom(IsTrialSkin && !ItemManager.isAvailable(type) && this.Shop.Showing);
 
         // Only the selected tile updates the shared current tile, and that can refresh the tile
         // that was selected before.

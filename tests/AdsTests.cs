@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>Ads and analytics through the PSDK stand-in, and the debug menu.</summary>
 public class AdsTests
 {
-    static string Printed(Action action)
+    public static string Printed(Action action)
     {
         var was = Console.Out;
         var printed = new StringWriter();
@@ -29,6 +29,8 @@ public class AdsTests
     public void StartShowsBannersAndRewardedVideoEventsNameTheirType()
     {
         GameTests.StartOnFreshData();
+        // Before the PSDK is set up there is no rewarded service, so no video shows.
+        Assert.False(Singleton<PSDKManager>.Instance.showRewardVideo());
         string start = Printed(() => GameTests.Play("wait 3"));
         Assert.True(Singleton<PSDKManager>.Instance.isPsdkReady);
         Assert.True(PSDKMgr.Instance.BannerShown);

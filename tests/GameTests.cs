@@ -143,12 +143,12 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData(ObstacleType.Dicer)]
-    [InlineData(ObstacleType.Hook)]
-    [InlineData(ObstacleType.Cat)]
-    [InlineData(ObstacleType.Sink3)]
-    [InlineData(ObstacleType.Hammer)]
-    public void ObstacleChosenOnTheDebugPanelKillsTheSausage(ObstacleType type)
+    [InlineData(ObstacleType.Dicer, true)]
+    [InlineData(ObstacleType.Hook, false)]
+    [InlineData(ObstacleType.Cat, false)]
+    [InlineData(ObstacleType.Sink3, false)]
+    [InlineData(ObstacleType.Hammer, true)]
+    public void ObstacleChosenOnTheDebugPanelKillsTheSausage(ObstacleType type, bool dieHard)
     {
         StartOnFreshData();
         Play("wait 3", "click DebugMenu.ShowPanel", "click Button[Theme].onClick", "click Button[Obstacle-" + type + "].onClick", "click GameplayUI.debugGodMode");
@@ -158,6 +158,8 @@ public class GameTests
         Assert.Equal(ThemeType.Kitchen, Singleton<GameManager>.Instance.themeType);
         RunUntilDeath(Singleton<Player>.Instance, 10);
         Assert.Equal(type, Assets.Project.Scripts.Utils.RunData.Killer);
+        // The die-hard achievement counts deaths by the obstacles that have a flag.
+        Assert.Equal(dieHard, PlayerPrefs.HasKey("ACHIEVEMENT_OBSTACLE_" + type.ToString().ToUpper()));
         Assert.Empty(Engine.Errors);
     }
 

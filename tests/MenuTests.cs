@@ -90,6 +90,8 @@ public class MenuTests
         GameTests.StartOnFreshData();
         GameTests.Play("wait 3", "click GameplayUI.showMoreApps", "wait 0.5");
         Assert.Contains("WarningUI", Program.Show());
+        string link = AdsTests.Printed(() => GameTests.Play("click UrlHandler.OpenURL https://example.com/?back=https"));
+        Assert.Contains("OpenURL https://example.com/?back=https", link.Split('\n'));
         GameTests.Play("back", "wait 1", "network off", "wait 1");
         Assert.False(SausageRun.Managers.InternetManager.Instance.IsConnected);
         Assert.False(SausageRun.Runtime.FreeCoinsDisplay.Instance.PerformingCount);

@@ -44,6 +44,9 @@ public class ShopTests
             "click TimedOfferPopup.Hide", "wait 2", "click ContinueUI.CancelRevive", "wait 3", "click GameplayUI.playAgain", "wait 2");
         SkinType trial = ItemManager.trialSkin;
         Assert.NotEqual(SkinType.None, trial);
+        GameTests.Play("click SkinShop.Show", "wait 1");
+        Assert.True(Engine.FindAll<SkinFrame>().Single(f => f.type == trial).trial.activeSelf);
+        GameTests.Play("click SkinShop.Hide", "wait 1");
         GameTests.Play("click GameplayUI.freeTrial", "wait 8");
         Assert.Equal(trial, ItemManager.currentSkin);
         for (int round = 0; round < 3 && !Program.Show().Contains("TrialOver"); round++)

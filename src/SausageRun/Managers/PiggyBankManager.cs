@@ -114,6 +114,11 @@ namespace SausageRun.Managers
 			InternetManager.Instance.Disconnected += HandleInternetDisconnected;
 		}
 
+		public void OnDestroy()
+		{
+			InternetManager.Instance.Disconnected -= HandleInternetDisconnected;
+		}
+
 		private void HandleInternetDisconnected(object sender, EventArgs args)
 		{
 			HideMenuButton();

@@ -130,6 +130,12 @@ namespace SausageRun.Managers
             }
         }
 
+        public void OnDestroy()
+        {
+            InternetManager.Instance.Connected -= HandleInternetConnected;
+            InternetManager.Instance.Disconnected -= HandleInternetDisconnected;
+        }
+
         private System.Collections.IEnumerator InitializeManager()
         {
             // Waits a frame at a time until unbiased time is set, so deadlines never come from an

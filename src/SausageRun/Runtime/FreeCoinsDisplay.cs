@@ -65,6 +65,12 @@ namespace SausageRun.Runtime
 			StartCoroutine(Initialize());
 		}
 
+		public void OnDestroy()
+		{
+			InternetManager.Instance.Connected -= HandleInternetConnected;
+			InternetManager.Instance.Disconnected -= HandleInternetLost;
+		}
+
 		IEnumerator Initialize()
 		{
 			ShowShopIcon();

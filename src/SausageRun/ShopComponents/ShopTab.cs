@@ -46,8 +46,8 @@ namespace SausageRun.ShopComponents
             // must run while the camera is at its menu position.
             CameraOrigin = Camera.main.transform.localPosition;
             HandleInitializing();
-            Refresh();
             Initialized = true;
+            Refresh();
         }
 
         public void Show()

@@ -6,11 +6,13 @@ namespace SausageRun.Utilities
     {
         public static void Perform()
         {
-            // Returns early when the device has no network connection.
-            if (Application.internetReachability == NetworkReachability.NotReachable)
+            // Returns early while the device has a network connection.
+            if (Application.internetReachability != NetworkReachability.NotReachable)
                 return;
 
             var audioMgr = AudioManager.Instance != null && AudioManager.isMusicEnabled;
+            if (audioMgr)
+                AudioManager.Instance.ToggleMusic(true);
         }
     }
 }

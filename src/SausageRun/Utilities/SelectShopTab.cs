@@ -7,8 +7,8 @@ namespace SausageRun.Utilities
 	public static class SelectShopTab
 	{
 		/// <summary>
-		/// Opens the skins tab when there is an unseen achievement skin, or when exactly one of the
-		/// skins or sausages highlights is set.
+		/// Opens the skins tab when there is an unseen achievement skin, or when only the skins
+		/// highlight is set.
 		/// </summary>
 		public static bool ShouldBeSkinsTab()
 		{
@@ -16,8 +16,8 @@ namespace SausageRun.Utilities
 			bool forSausages = CheckShopHighlight.ForSausages();
 
 			bool forAchievementSkins = ShopAchievementMarker.ShouldBeActive();
-			if (!forSkins && !forSausages && !forAchievementSkins)
-				return false; // default tab
+			if (!forSkins && !forAchievementSkins)
+				return false; // default tab, also when only the sausages highlight is set
 
 			if (forSkins && forSausages && !forAchievementSkins)
 				return false; // sausages take priority

@@ -101,14 +101,15 @@ namespace Assets.Project.Scripts.Utils
                 PlayerPrefs.SetString(pref_key.daily_run_date, DateTime.Today.ToString());
             }
 
-            var last_date = GetLastDate();
+            var last_date = DateTime.Parse(PlayerPrefs.GetString(pref_key.daily_run_date));
             var today = DateTime.Today;
 
-            // When the stored date differs from today, the count restarts at 0 before this run is
-            // added.
+            // When the stored date differs from today, the count restarts at 0 and today is
+            // saved before this run is added.
             if (today != last_date)
             {
                 PlayerPrefs.SetInt(pref_key.daily_run_count, 0);
+                PlayerPrefs.SetString(pref_key.daily_run_date, today.ToString());
             }
 
             IncrementCount(pref_key.daily_run_count);
