@@ -118,6 +118,11 @@ public class Burner : ObstacleBase
         fireParticles.setEmissionState(false);
         isAnimating = false;
         killCoroutines();
+
+        if (audioLoop != null)
+        {
+            audioLoop.release();
+        }
     }
 
     #endregion

@@ -186,6 +186,16 @@ public class DoubleBurner : ObstacleBase
         isAnimating1 = false;
         isAnimating2 = false;
         killCoroutines();
+
+        if (audioLoop1 != null)
+        {
+            audioLoop1.release();
+        }
+
+        if (audioLoop2 != null)
+        {
+            audioLoop2.release();
+        }
     }
 
     #endregion

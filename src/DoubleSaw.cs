@@ -145,7 +145,7 @@ public class DoubleSaw : ObstacleBase
             }
             else
             {
-                if (saw01.transform.localPosition.y > size - 0.1f)
+                if (saw01.transform.localPosition.y > 1.5f + size - 0.1f)
                 {
                     direction = 1;
                     LeanTween.value (saw01.gameObject, setSwitch, start, end, 0.1f).setEaseOutQuad ();
@@ -256,7 +256,7 @@ public class DoubleSaw : ObstacleBase
         LeanTween.cancel(saw02.gameObject);
 
         // The instance is only stopped here, not released, so the next OnEnable restarts the same
-        // event.
+        // event; OnDestroy releases it.
         if (audioLoop != null)
             audioLoop.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
     }
@@ -270,6 +270,9 @@ public class DoubleSaw : ObstacleBase
 
         LeanTween.cancel(saw01.gameObject);
         LeanTween.cancel(saw02.gameObject);
+
+        if (audioLoop != null)
+            audioLoop.release();
 	}
 
 	private void hit01()

@@ -696,7 +696,8 @@ public class GameManager : Singleton<GameManager>
         // temp keeps the obstacle's start, offset included, because spawnObstacle moves
         // NextObstaclePosition forward. The follow-up Hammer or Dicer is placed from temp plus
         // obstacle.length plus a gap of 18 or 22.
-        float width = NextObstaclePosition + mod;
+        NextObstaclePosition += mod;
+        float width = NextObstaclePosition;
         float temp = width;
 
         ObstacleParent obstacle = spawnObstacle(new Vector3(width, 0, 0), type);
@@ -827,15 +828,15 @@ public class GameManager : Singleton<GameManager>
 
         // Past x = 420, double and triple hazards may be chained with a Hammer at 30%, or else a
         // Dicer at about 21%.
-        if (Player.Instance.transform.position.x > 420)
+        if (obstacle != null && Player.Instance.transform.position.x > 420)
         {
             if (type == ObstacleType.DoubleBurner || type == ObstacleType.DoubleGuillotine || type == ObstacleType.TripleBurner || type == ObstacleType.TripleGuillotine)
             {
                 int random3 = BetterRandom.between(0, 100);
                 if (random3 < 30)
                 {
-                    // obstacle is used without a null check here. This branch only runs after one
-                    // of the double or triple types has been requested.
+                    // This branch only runs after one of the double or triple types has been
+                    // spawned.
                     NextObstaclePosition = temp + (obstacle.length) + 18;
 
                     spawn(ObstacleType.Hammer);

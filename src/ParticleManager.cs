@@ -280,7 +280,7 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (shieldDestroy != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(shieldDestroy, position, pickItem.localRotation);
+			Transform transform = PoolBoss.SpawnInPool(shieldDestroy, position, shieldDestroy.localRotation);
 			if (transform != null)
 			{
 				ParticleSystem component = transform.GetComponent<ParticleSystem>();

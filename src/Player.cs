@@ -196,7 +196,7 @@ public class Player : Singleton<Player> {
 	public SausageType playerType {
 		get { return this.CurrentPlayerType; }
 		set {
-			// The outgoing type is kept so Update can keep refreshing that body.
+			// The outgoing type is kept as the previous one.
 			this._previous_player_type = this.CurrentPlayerType;
 			this.CurrentPlayerType = value; }
 	}
@@ -343,10 +343,10 @@ public class Player : Singleton<Player> {
 			}
 		}
 
-		// Runs even when inactive or dead, so the body of the previous type keeps following its
-		// bones and its bun visibility matches hasArmor.
-		if(this._previous_player_type != SausageType.None) {
-			BodyType _body = bodyList[((int)_previous_player_type)];
+		// Runs even when inactive or dead, so the current body keeps following its bones and its
+		// bun visibility matches hasArmor.
+		if(this.playerType != SausageType.None) {
+			BodyType _body = bodyList[((int)playerType)];
 			_body.updateBody();
 			_body.bunFront.SetActiveCustom(this.hasArmor);
 			_body.bunBack.SetActiveCustom(this.hasArmor);

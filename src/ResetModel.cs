@@ -53,8 +53,9 @@ public class ResetModel : MonoBehaviour
         {
             for (int i = 0; i < childTransforms.Length; i++)
             {
-                // Only changes active state that differs, so objects that match are not toggled.
-                if (childTransforms[i].gameObject.activeSelf != activeState[i])
+                // Only changes active state that differs, so objects that match are not toggled. The
+                // model's own object is left alone, since it is the one being deactivated.
+                if (childTransforms[i] != transform && childTransforms[i].gameObject.activeSelf != activeState[i])
                 {
                     childTransforms[i].gameObject.SetActiveCustom(activeState[i]);
                 }

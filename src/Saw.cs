@@ -111,7 +111,7 @@ public class Saw : ObstacleBase
             }
             else
             {
-                if (saw.transform.localPosition.y > size - 0.1f)
+                if (saw.transform.localPosition.y > 1.5f + size - 0.1f)
                 {
                     direction = 1;
                     LeanTween.value (saw.gameObject, setSwitch, start, end, 0.1f).setEaseOutQuad ();
@@ -207,7 +207,7 @@ public class Saw : ObstacleBase
 
         LeanTween.cancel(saw.gameObject);
 
-		// The event is stopped but kept for reuse on the next enable.
+		// The event is stopped but kept for reuse on the next enable; OnDestroy releases it.
 		if (audioLoop != null)
 			audioLoop.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
 	}
@@ -219,6 +219,9 @@ public class Saw : ObstacleBase
 		isAnimating = false;
 
         LeanTween.cancel(saw.gameObject);
+
+		if (audioLoop != null)
+			audioLoop.release();
 	}
 
     private void setSwitch (float val)

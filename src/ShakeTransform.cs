@@ -66,19 +66,21 @@ public class ShakeTransform : MonoBehaviour
 			this.frequency = frequency;
 			shakeTimer = 0;
 			currentPosition = transform.localPosition;
-			// Unlike the later targets, the first target keeps its random z offset.
-			targetPosition = originalPosition + (Random.onUnitSphere * Random.Range(-amplitude, amplitude));
+			// Like the later targets, the first target stays in the x and y plane.
+			offset = Random.onUnitSphere * Random.Range(-amplitude, amplitude);
+			offset.z = 0;
+			targetPosition = originalPosition + offset;
 		}
 	}
 	/// <summary>
-	/// The rest position is restored only if a shake is in progress. Setting shakeTimer to 0 means
-	/// Update will step once more toward the old target.
+	/// The rest position is restored only if a shake is in progress. shakeTimer goes back to its
+	/// idle value, so Update no longer steps toward the old target.
 	/// </summary>
 	public void stop() {
 		if (duration > 0){
 			transform.localPosition = originalPosition;
 		}
 		duration = 0;
-		shakeTimer = 0;
+		shakeTimer = float.MaxValue;
 	}
 }

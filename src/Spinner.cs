@@ -12,7 +12,7 @@ public class Spinner : ObstacleBase
 	public Transform parent;
 	public GameObject spinner;
 	bool isAnimating;
-	float loopDuration;
+	public float loopDuration;
 	Rigidbody2D rb;
 
 	bool freezeActive;

@@ -235,6 +235,17 @@ public class TripleBurner : ObstacleBase
         
         // clean coroutines dictionary
         this.killCoroutines();
+
+        // release audio
+        if ( this.audioLoop1 != null ) {
+            this.audioLoop1.release();
+        }
+        if ( this.audioLoop2 != null ) {
+            this.audioLoop2.release();
+        }
+        if ( this.audioLoop3 != null ) {
+            this.audioLoop3.release();
+        }
     }
     
     private void hit01()

@@ -30,7 +30,6 @@ public class TriplePelican : ObstacleBase
 			if (waitTimer <= 0) hit02();
 			else waitTimer -= Time.deltaTime;                      
 
-			// waitTimer2 is never set here, so it stays at its first value across re-enables.
 			if (waitTimer2 <= 0) hit03();
 			else waitTimer2 -= Time.deltaTime;                        
 		}
@@ -39,16 +38,16 @@ public class TriplePelican : ObstacleBase
 	void OnEnable()
 	{
 		killCoroutines();
-		distanceToActivate = Singleton<Player>.Instance.character.doubleGuillotine.distanceToActivate;
-		antecipation = Singleton<Player>.Instance.character.doubleGuillotine.antecipation;
-		hitDuration = Singleton<Player>.Instance.character.doubleGuillotine.hitDuration;
-		blockDuration = Singleton<Player>.Instance.character.doubleGuillotine.blockDuration;
-		recoverDuration = Singleton<Player>.Instance.character.doubleGuillotine.recoverDuration;
-		cooldown = Singleton<Player>.Instance.character.doubleGuillotine.cooldown;
-		size = Singleton<Player>.Instance.character.doubleGuillotine.height;
-		// Only waitTimer is reloaded on enable, from doubleGuillotine.offset. It is not re-armed
-		// after it reaches zero.
-		waitTimer = Singleton<Player>.Instance.character.doubleGuillotine.offset;
+		distanceToActivate = Singleton<Player>.Instance.character.tripleGuillotine.distanceToActivate;
+		antecipation = Singleton<Player>.Instance.character.tripleGuillotine.antecipation;
+		hitDuration = Singleton<Player>.Instance.character.tripleGuillotine.hitDuration;
+		blockDuration = Singleton<Player>.Instance.character.tripleGuillotine.blockDuration;
+		recoverDuration = Singleton<Player>.Instance.character.tripleGuillotine.recoverDuration;
+		cooldown = Singleton<Player>.Instance.character.tripleGuillotine.cooldown;
+		size = Singleton<Player>.Instance.character.tripleGuillotine.height;
+		// Both timers are reloaded on enable: the third hazard waits twice the offset.
+		waitTimer = Singleton<Player>.Instance.character.tripleGuillotine.offset;
+		waitTimer2 = waitTimer * 2f;
 	}
 
 	void OnDisable()
@@ -60,6 +59,7 @@ public class TriplePelican : ObstacleBase
 	{
 		RootObj1.kill();
 		RootObj2.kill();
+		RootObj3.kill();
 		killCoroutines();
 	}
 

@@ -164,6 +164,26 @@ public class GameTests
     }
 
     [Fact]
+    public void GardenTripleGuillotineDropsItsThirdBladeAfterTheOthers()
+    {
+        StartOnFreshData();
+        Play("wait 3", "click DebugMenu.ShowPanel", "click Button[Theme].onClick", "click Button[Theme].onClick",
+            "click Button[Obstacle-TripleGuillotine].onClick", "click GameplayUI.debugGodMode");
+        PassTutorial();
+        Play("click GameplayUI.pause", "click PauseUI.reset", "wait 4", "press");
+        // The first one met after the restart whose first blade comes down.
+        var struck = Engine.FindAll<TriplePelican>().Where(t => t.RootObj1.block.activeSelf).ToList();
+        TriplePelican triple = null;
+        for (int i = 0; i < 1200 && triple == null; i++)
+        {
+            Program.Wait(1f / 60);
+            triple = Engine.FindAll<TriplePelican>().Except(struck).FirstOrDefault(t => t.RootObj1.block.activeSelf);
+        }
+        Assert.NotNull(triple);
+        Assert.False(triple.RootObj3.block.activeSelf);
+    }
+
+    [Fact]
     public void PickedUpFridgeFreezesForItsConfiguredTime()
     {
         StartOnFreshData();

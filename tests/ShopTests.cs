@@ -40,8 +40,9 @@ public class ShopTests
     public void TrialSkinIsWornForThreeRoundsThenOfferedUnpaid()
     {
         GameTests.StartOnFreshData();
-        GameTests.Play("wait 3", "click GameplayUI.debugResetTrial", "click GameplayUI.play", "wait 4", "press", "wait 12",
-            "click TimedOfferPopup.Hide", "wait 2", "click ContinueUI.CancelRevive", "wait 3", "click GameplayUI.playAgain", "wait 2");
+        GameTests.Play("wait 3", "click GameplayUI.debugResetTrial", "click GameplayUI.play", "wait 4", "press", "wait 12");
+        GameTests.ClosePopups();
+        GameTests.Play("click ContinueUI.CancelRevive", "wait 3", "click GameplayUI.playAgain", "wait 2");
         SkinType trial = ItemManager.trialSkin;
         Assert.NotEqual(SkinType.None, trial);
         GameTests.Play("click SkinShop.Show", "wait 1");

@@ -27,6 +27,7 @@ namespace FMOD.Studio
         public EventInstance(string path) { this.path = path; }
         public RESULT start() { started = true; return RESULT.OK; }
         public RESULT stop(STOP_MODE mode) { started = false; return RESULT.OK; }
+        public RESULT release() { return RESULT.OK; }
         public RESULT setParameterValue(string name, float value) { parameters[name] = value; return RESULT.OK; }
         public RESULT set3DAttributes(ATTRIBUTES_3D attributes) { this.attributes = attributes; return RESULT.OK; }
     }

@@ -28,10 +28,10 @@ namespace SausageRun.Obstacles
 
 		/// <summary>
 		/// Trigger-stay presence is tracked by frame stamps. FixedUpdate resets the player one step
-		/// after the last stay was seen.
+		/// after the last stay was seen; no stay is seen before the first step.
 		/// </summary>
 		private int mFrameCounter = 1;
-		private int mLastFrameOnTriggerStayReceived;
+		private int mLastFrameOnTriggerStayReceived = -1;
 
 		public float SinkRate;
 

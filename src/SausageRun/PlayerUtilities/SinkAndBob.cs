@@ -35,12 +35,12 @@ namespace SausageRun.PlayerUtilities
 				yield return 0;
 			}
 
-			// Snaps to the exact target, since the last frame may overshoot. This happens even
-			// when the loop ended by revival.
-			transform.SetPositionY(sink_target);
-
+			// A revived player is left where the loop stopped.
 			if (player.isAlive)
 				yield break;
+
+			// Snaps to the exact target, since the last frame may overshoot.
+			transform.SetPositionY(sink_target);
 
 			// The bob here uses a wider sideways drift of 1.5.
 			Timing.RunCoroutine(BobInSink.Perform(water_stream, 1.5f), player.guid);
