@@ -1,4 +1,5 @@
 using System;
+using Assets.Project.Scripts.Utils;
 using SausageRun.Managers;
 using SausageRun.Runtime;
 using UnityEngine;
@@ -51,11 +52,11 @@ public class CoinTests
         GameTests.StartOnFreshData();
         GameTests.Play("wait 3");
         // The day's run count, which times the piggy bank popup, starts again on a new day.
-        PlayerPrefs.SetString("daily_run_date", DateTime.Today.AddDays(-1).ToString());
-        PlayerPrefs.SetInt("daily_run_count", 5);
+        PlayerPrefs.SetString(GameStatistics.pref_key.daily_run_date, DateTime.Today.AddDays(-1).ToString());
+        PlayerPrefs.SetInt(GameStatistics.pref_key.daily_run_count, 5);
         GameTests.Play("click GameplayUI.play", "wait 1");
-        Assert.Equal(1, Assets.Project.Scripts.Utils.GameStatistics.GetCurrentDayRun());
-        Assert.Equal(DateTime.Today.ToString(), PlayerPrefs.GetString("daily_run_date"));
+        Assert.Equal(1, GameStatistics.GetCurrentDayRun());
+        Assert.Equal(DateTime.Today.ToString(), PlayerPrefs.GetString(GameStatistics.pref_key.daily_run_date));
         PiggyBankManager.Instance.Purchase();
         GameTests.Play("wait 1");
         Assert.False(PiggyBankManager.Instance.PowerUpEnabled);
