@@ -104,7 +104,7 @@ public class CameraManager : Singleton<CameraManager>
 
 	public ParticleSystem createFreezeParticles()
 	{
-		var particles = GameObject.Instantiate(freezeParticles) as GameObject;
+		var particles = GameObject.Instantiate(freezeParticles);
 		particles.transform.parent = this.transform;
 		particles.transform.localPosition = freezeParticles.transform.localPosition;
 		particles.transform.localRotation = freezeParticles.transform.localRotation;

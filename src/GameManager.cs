@@ -234,7 +234,7 @@ public class GameManager : Singleton<GameManager>
         {
             for (int j = 0; j < propsPool[i].Length; j++)
             {
-                gameObject = Instantiate(propsPrefab[i], Vector3.zero, Quaternion.identity) as GameObject;
+                gameObject = Instantiate(propsPrefab[i], Vector3.zero, Quaternion.identity);
                 gameObject.transform.parent = transform;
 
                 gameObject.SetActiveCustom(false);
@@ -247,7 +247,7 @@ public class GameManager : Singleton<GameManager>
         {
             for (int j = 0; j < bluePool[i].Length; j++)
             {
-                gameObject = Instantiate(bluePlatformPrefab[i], Vector3.zero, Quaternion.identity) as GameObject;
+                gameObject = Instantiate(bluePlatformPrefab[i], Vector3.zero, Quaternion.identity);
                 gameObject.transform.parent = transform;
 
                 gameObject.SetActiveCustom(false);
@@ -260,7 +260,7 @@ public class GameManager : Singleton<GameManager>
         {
             for (int j = 0; j < brownPool[i].Length; j++)
             {
-                gameObject = Instantiate(brownPlatformPrefab[i], Vector3.zero, Quaternion.identity) as GameObject;
+                gameObject = Instantiate(brownPlatformPrefab[i], Vector3.zero, Quaternion.identity);
                 gameObject.transform.parent = transform;
 
                 gameObject.SetActiveCustom(false);
@@ -273,7 +273,7 @@ public class GameManager : Singleton<GameManager>
         {
             for (int j = 0; j < pinkPool[i].Length; j++)
             {
-                gameObject = Instantiate(pinkPlatformPrefab[i], Vector3.zero, Quaternion.identity) as GameObject;
+                gameObject = Instantiate(pinkPlatformPrefab[i], Vector3.zero, Quaternion.identity);
                 gameObject.transform.parent = transform;
 
                 gameObject.SetActiveCustom(false);
@@ -286,7 +286,7 @@ public class GameManager : Singleton<GameManager>
         {
             for (int j = 0; j < purplePool[i].Length; j++)
             {
-                gameObject = Instantiate(purplePlatformPrefab[i], Vector3.zero, Quaternion.identity) as GameObject;
+                gameObject = Instantiate(purplePlatformPrefab[i], Vector3.zero, Quaternion.identity);
                 gameObject.transform.parent = transform;
 
                 gameObject.SetActiveCustom(false);
@@ -620,7 +620,6 @@ public class GameManager : Singleton<GameManager>
         NextObstaclePosition = Player.Instance.transform.position.x + ConfigManager.config.minObstacleDistance;
         wave.Clear();
 
-        int i = 0;
         // This fills the opening up to world x = 50 with the scripted first wave.
         // generateWave(true) produces the three-part intro sequence.
         while (NextObstaclePosition < 50)
@@ -634,8 +633,6 @@ public class GameManager : Singleton<GameManager>
             {
                 generateWave(true);
             }
-
-            i++;
         }
     }
 
@@ -693,14 +690,13 @@ public class GameManager : Singleton<GameManager>
         //PHASE 1
         float mod = LengthMod = Player.Instance.UseCheatMod ? UnityEngine.Random.Range(2.5f, 5.5f) : 0f;
 
-        // temp keeps the obstacle's start, offset included, because spawnObstacle moves
-        // NextObstaclePosition forward. The follow-up Hammer or Dicer is placed from temp plus
-        // obstacle.length plus a gap of 18 or 22.
+        // obstacleStart keeps the obstacle's start, offset included, because spawnObstacle moves
+        // NextObstaclePosition forward. The follow-up Hammer or Dicer is placed from obstacleStart
+        // plus obstacle.length plus a gap of 18 or 22.
         NextObstaclePosition += mod;
-        float width = NextObstaclePosition;
-        float temp = width;
+        float obstacleStart = NextObstaclePosition;
 
-        ObstacleParent obstacle = spawnObstacle(new Vector3(width, 0, 0), type);
+        ObstacleParent obstacle = spawnObstacle(new Vector3(obstacleStart, 0, 0), type);
 
         if (obstacle != null)
         {
@@ -712,11 +708,11 @@ public class GameManager : Singleton<GameManager>
                 //OPTION
                 if (modLength - Player.Instance.transform.position.x < 50)
                 {
-                    ItemType type3 = ItemType.None;
+                    ItemType modifierType = ItemType.None;
 
                     if (modifierTest != ItemType.None && modifierTest != ItemType.Coin && modifierTest != ItemType.CoinSpecial)
                     {
-                        type3 = modifierTest;
+                        modifierType = modifierTest;
                     }
                     else
                     {
@@ -740,42 +736,40 @@ public class GameManager : Singleton<GameManager>
 
                         if (canUseList.Count > 0)
                         {
-                            type3 = canUseList[0];
+                            modifierType = canUseList[0];
 
                             // Bun is drawn first only 20% of the time when another option exists.
                             // The rest of the time the next shuffled type is taken.
-                            if (type3 == ItemType.Bun && canUseList.Count > 1)
+                            if (modifierType == ItemType.Bun && canUseList.Count > 1)
                             {
-                                int a3 = BetterRandom.between(0, 100);
-
-                                if (a3 < 80)
+                                if (BetterRandom.between(0, 100) < 80)
                                 {
-                                    type3 = canUseList[1];
+                                    modifierType = canUseList[1];
                                 }
                             }
                         }
                     }
 
-                    if (type3 != ItemType.None)
+                    if (modifierType != ItemType.None)
                     {
                         // Past a score of 250, a Bun draw spawns nothing but still pushes the next
                         // modifier slot forward.
-                        if (type3 == ItemType.Bun && Player.Instance.score >= 250)
+                        if (modifierType == ItemType.Bun && Player.Instance.score >= 250)
                         {
                             modLength += modifierDistance;
                         }
                         else
                         {
-                            int mod2Min = (int)(Player.Instance.character.itemMinHeight * 10);
-                            int mod2Max = (int)(Player.Instance.character.itemMaxHeight * 10);
+                            int modifierMin = (int)(Player.Instance.character.itemMinHeight * 10);
+                            int modifierMax = (int)(Player.Instance.character.itemMaxHeight * 10);
 
-                            float mod2Height = BetterRandom.between(mod2Min, mod2Max) * 0.1f;
+                            float modifierHeight = BetterRandom.between(modifierMin, modifierMax) * 0.1f;
 
-                            float mod2Length = obstacle.spawnPowerUp(itemPrefabs[(int)type3], mod2Height);
+                            float modifierLength = obstacle.spawnPowerUp(itemPrefabs[(int)modifierType], modifierHeight);
 
                             // The next slot moves on only if the item was actually placed, which
                             // is a positive return. Otherwise it is retried on the next obstacle.
-                            if (mod2Length > 0)
+                            if (modifierLength > 0)
                             {
                                 modLength += modifierDistance;
                             }
@@ -785,31 +779,29 @@ public class GameManager : Singleton<GameManager>
                 //COIN OR MODIFIERS
                 else if (coinLength - Player.Instance.transform.position.x < 50 || obstacle.type == ObstacleType.Slicer)
                 {
-                    ItemType type2;
+                    ItemType coinType;
                     if (modifierTest == ItemType.Coin || modifierTest == ItemType.CoinSpecial)
                     {
-                        type2 = modifierTest;
+                        coinType = modifierTest;
                     }
                     else
                     {
                         // The cast assumes Coin is 0 and CoinSpecial is 1 in ItemType. This gives
                         // about a 19% chance of a special coin, which is placed at the highest
                         // item height.
-                        type2 = (ItemType)(BetterRandom.between(0, 100) > 80 ? 1 : 0);
+                        coinType = (ItemType)(BetterRandom.between(0, 100) > 80 ? 1 : 0);
                     }
-
-                    ItemType type3 = type2;
 
                     int coinMin = (int)(Player.Instance.character.itemMinHeight * 10);
                     int coinMax = (int)(Player.Instance.character.itemMaxHeight * 10);
 
                     float coinHeight = BetterRandom.between(coinMin, coinMax) * 0.1f;
-                    if (type2 == ItemType.CoinSpecial)
+                    if (coinType == ItemType.CoinSpecial)
                     {
                         coinHeight = Player.Instance.character.itemMaxHeight;
                     }
 
-                    float coinLength = obstacle.spawnCoin(itemPrefabs[(int)type2], coinHeight);
+                    float coinLength = obstacle.spawnCoin(itemPrefabs[(int)coinType], coinHeight);
 
                     if (coinLength > 0)
                     {
@@ -822,7 +814,7 @@ public class GameManager : Singleton<GameManager>
             else // THis is for the INTO
             {
                 // During the tutorial, every obstacle carries a top-height coin of itemPrefabs[0].
-                float length = obstacle.spawnCoin(itemPrefabs[0], Player.Instance.character.itemMaxHeight);
+                obstacle.spawnCoin(itemPrefabs[0], Player.Instance.character.itemMaxHeight);
             }
         }
 
@@ -832,18 +824,17 @@ public class GameManager : Singleton<GameManager>
         {
             if (type == ObstacleType.DoubleBurner || type == ObstacleType.DoubleGuillotine || type == ObstacleType.TripleBurner || type == ObstacleType.TripleGuillotine)
             {
-                int random3 = BetterRandom.between(0, 100);
-                if (random3 < 30)
+                if (BetterRandom.between(0, 100) < 30)
                 {
                     // This branch only runs after one of the double or triple types has been
                     // spawned.
-                    NextObstaclePosition = temp + (obstacle.length) + 18;
+                    NextObstaclePosition = obstacleStart + obstacle.length + 18;
 
                     spawn(ObstacleType.Hammer);
                 }
                 else if (BetterRandom.between(0, 100) < 30)
                 {
-                    NextObstaclePosition = temp + (obstacle.length) + 22f;
+                    NextObstaclePosition = obstacleStart + obstacle.length + 22f;
 
                     spawn(ObstacleType.Dicer);
                 }
@@ -854,8 +845,7 @@ public class GameManager : Singleton<GameManager>
         // no fixed limit.
         if (Player.Instance.score >= 60 && type == ObstacleType.RotatingKnives)
         {
-            int random2 = BetterRandom.between(0, 100);
-            if (random2 < 60)
+            if (BetterRandom.between(0, 100) < 60)
             {
                 spawn(ObstacleType.RotatingKnives);
             }
@@ -1019,7 +1009,6 @@ public class GameManager : Singleton<GameManager>
 
     void setupObstacles()
     {
-        int logIndex = setupObstacleLogIndex;
         setupObstacleLogIndex++;
 
         if (ParticleManager.Instance == null)
@@ -1089,7 +1078,7 @@ public class GameManager : Singleton<GameManager>
             {
                 // Pools built with reset_transform false keep their prefab's own position and
                 // rotation.
-                GameObject gameObject = reset_transform ? Instantiate(prefab[i], Vector3.zero, Quaternion.identity) as GameObject : Instantiate(prefab[i]) as GameObject;
+                GameObject gameObject = reset_transform ? Instantiate(prefab[i], Vector3.zero, Quaternion.identity) : Instantiate(prefab[i]);
                 // The name holds the prefab name, slot and theme, so the instances can be told
                 // apart in the hierarchy.
                 gameObject.name = prefab[i].name + "_" + j + "_" + ((ThemeType)i).ToString();

@@ -56,8 +56,8 @@ public class ObstacleBase : BaseBehavior
 
     private float CalculateActivateDistance()
     {
-        float num = Singleton<Player>.Instance.WalkSpeedCurrent / Singleton<Player>.Instance.WalkSpeedMax;
-        float extra_distance = DistanceMod * num;
+        float speedFraction = Singleton<Player>.Instance.WalkSpeedCurrent / Singleton<Player>.Instance.WalkSpeedMax;
+        float extra_distance = DistanceMod * speedFraction;
         // With base 10, DistanceMod 10 and the runner at half its maximum speed, this gives 15.
         return _distance_to_activate + extra_distance;
     }

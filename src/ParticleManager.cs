@@ -90,8 +90,8 @@ public class ParticleManager : Singleton<ParticleManager>
 		{
 			// Text particles spawn unrotated, and the text is set only if the instance has a
 			// TextParticle.
-			Transform transform = PoolBoss.SpawnInPool(textParticles, position, Quaternion.identity);
-			TextParticle component = transform.GetComponent<TextParticle>();
+			Transform effect = PoolBoss.SpawnInPool(textParticles, position, Quaternion.identity);
+			TextParticle component = effect.GetComponent<TextParticle>();
 			if (component != null)
 			{
 				component.activate(text);
@@ -101,7 +101,7 @@ public class ParticleManager : Singleton<ParticleManager>
 
 	public void playPlayerDeath(SkinType skinType, SausageType playerType, DeathType deathType, Vector3 position)
 	{
-		Transform transform = null;
+		Transform effect = null;
 		// Drowning ignores skin and sausage type. Drown is raised 4 units and WaterStream stays at
 		// the given height, so a death at y = 1 shows at y = 5 for Drown.
 		if (deathType == DeathType.Drown || deathType == DeathType.WaterStream)
@@ -109,9 +109,8 @@ public class ParticleManager : Singleton<ParticleManager>
 			position.y += ((deathType == DeathType.WaterStream) ? 0f : 4f);
 			// Always uses the smoked array's element at index 5, so that array needs at least six
 			// entries.
-			Transform transform2 = smokedDeathParticles[5];
-			Transform transform3 = PoolBoss.SpawnInPool(transform2, position, transform2.localRotation);
-			transform3.GetComponent<ParticleSystem>().Play();
+			Transform drownParticles = smokedDeathParticles[5];
+			PoolBoss.SpawnInPool(drownParticles, position, drownParticles.localRotation).GetComponent<ParticleSystem>().Play();
 		}
 		else
 		{
@@ -123,30 +122,30 @@ public class ParticleManager : Singleton<ParticleManager>
 			{
 				// The skin arrays are indexed without a length check, so each needs an entry for
 				// every death type that reaches here.
-				transform = PoolBoss.SpawnInPool(carrotDeathParticles[(int)deathType], position, carrotDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(carrotDeathParticles[(int)deathType], position, carrotDeathParticles[(int)deathType].localRotation);
 			}
 			else if (skinType == SkinType.Ninja)
 			{
 				// Ninja effects come in three sizes picked by sausage type. Any other type leaves
-				// transform null and nothing plays.
+				// effect null and nothing plays.
 				switch (playerType)
 				{
 				case SausageType.Smoked:
 				case SausageType.HoneyBun:
-					transform = PoolBoss.SpawnInPool(ninjaMediumDeathParticles[(int)deathType], position, ninjaMediumDeathParticles[(int)deathType].localRotation);
+					effect = PoolBoss.SpawnInPool(ninjaMediumDeathParticles[(int)deathType], position, ninjaMediumDeathParticles[(int)deathType].localRotation);
 					break;
 				case SausageType.Weisswurst:
-					transform = PoolBoss.SpawnInPool(ninjaSmallDeathParticles[(int)deathType], position, ninjaSmallDeathParticles[(int)deathType].localRotation);
+					effect = PoolBoss.SpawnInPool(ninjaSmallDeathParticles[(int)deathType], position, ninjaSmallDeathParticles[(int)deathType].localRotation);
 					break;
 				case SausageType.Blutwurst:
 				case SausageType.FireBoots:
-					transform = PoolBoss.SpawnInPool(ninjaLargeDeathParticles[(int)deathType], position, ninjaLargeDeathParticles[(int)deathType].localRotation);
+					effect = PoolBoss.SpawnInPool(ninjaLargeDeathParticles[(int)deathType], position, ninjaLargeDeathParticles[(int)deathType].localRotation);
 					break;
 				}
 			}
 			else if (skinType == SkinType.PotatoHead)
 			{
-				transform = PoolBoss.SpawnInPool(potatoHeadDeathParticles[(int)deathType], position, potatoHeadDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(potatoHeadDeathParticles[(int)deathType], position, potatoHeadDeathParticles[(int)deathType].localRotation);
 			}
 			else if (skinType == SkinType.Robot)
 			{
@@ -154,32 +153,32 @@ public class ParticleManager : Singleton<ParticleManager>
 				// one.
 				if (playerType == SausageType.Weisswurst)
 				{
-					transform = PoolBoss.SpawnInPool(robotSmallDeathParticles[(int)deathType], position, robotSmallDeathParticles[(int)deathType].localRotation);
+					effect = PoolBoss.SpawnInPool(robotSmallDeathParticles[(int)deathType], position, robotSmallDeathParticles[(int)deathType].localRotation);
 				}
 				else
 				{
-					transform = PoolBoss.SpawnInPool(robotDeathParticles[(int)deathType], position, robotDeathParticles[(int)deathType].localRotation);
+					effect = PoolBoss.SpawnInPool(robotDeathParticles[(int)deathType], position, robotDeathParticles[(int)deathType].localRotation);
 				}
 			}
 			else if (skinType == SkinType.Zombie)
 			{
-				transform = PoolBoss.SpawnInPool(zombieDeathParticles[(int)deathType], position, zombieDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(zombieDeathParticles[(int)deathType], position, zombieDeathParticles[(int)deathType].localRotation);
 			}
 			else if (skinType == SkinType.Chocolate)
 			{
-				transform = PoolBoss.SpawnInPool(chocolateDeathParticles[(int)deathType], position, chocolateDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(chocolateDeathParticles[(int)deathType], position, chocolateDeathParticles[(int)deathType].localRotation);
 			}
 			else if (skinType == SkinType.Ghost)
 			{
-				transform = PoolBoss.SpawnInPool(ghostDeathParticles[(int)deathType], position, ghostDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(ghostDeathParticles[(int)deathType], position, ghostDeathParticles[(int)deathType].localRotation);
 			}
 			else if (skinType == SkinType.Bacon)
 			{
-				transform = PoolBoss.SpawnInPool(baconDeathParticles[(int)deathType], position, baconDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(baconDeathParticles[(int)deathType], position, baconDeathParticles[(int)deathType].localRotation);
 			}
 			else if (skinType == SkinType.Skeleton)
 			{
-				transform = PoolBoss.SpawnInPool(skeletonDeathParticles[(int)deathType], position, skeletonDeathParticles[(int)deathType].localRotation);
+				effect = PoolBoss.SpawnInPool(skeletonDeathParticles[(int)deathType], position, skeletonDeathParticles[(int)deathType].localRotation);
 			}
 			else
 			{
@@ -191,55 +190,55 @@ public class ParticleManager : Singleton<ParticleManager>
 				case SausageType.HoneyBun:
 					if (smokedDeathParticles != null && smokedDeathParticles.Length > (int)deathType)
 					{
-						transform = PoolBoss.SpawnInPool(smokedDeathParticles[(int)deathType], position, smokedDeathParticles[(int)deathType].localRotation);
+						effect = PoolBoss.SpawnInPool(smokedDeathParticles[(int)deathType], position, smokedDeathParticles[(int)deathType].localRotation);
 					}
 					break;
 				case SausageType.Weisswurst:
 					if (weisswurstDeathParticles != null && weisswurstDeathParticles.Length > (int)deathType)
 					{
-						transform = PoolBoss.SpawnInPool(weisswurstDeathParticles[(int)deathType], position, weisswurstDeathParticles[(int)deathType].localRotation);
+						effect = PoolBoss.SpawnInPool(weisswurstDeathParticles[(int)deathType], position, weisswurstDeathParticles[(int)deathType].localRotation);
 					}
 					break;
 				case SausageType.Blutwurst:
 				case SausageType.FireBoots:
 					if (blutwurstDeathParticles != null && blutwurstDeathParticles.Length > (int)deathType)
 					{
-						transform = PoolBoss.SpawnInPool(blutwurstDeathParticles[(int)deathType], position, blutwurstDeathParticles[(int)deathType].localRotation);
+						effect = PoolBoss.SpawnInPool(blutwurstDeathParticles[(int)deathType], position, blutwurstDeathParticles[(int)deathType].localRotation);
 					}
 					break;
 				}
 			}
 			// Still null when no branch spawned anything.
-			if (transform != null)
+			if (effect != null)
 			{
-				transform.GetComponent<ParticleSystem>().Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
 
 	public void playPickItem(Vector3 position)
 	{
-		if (!(pickItem == null))
+		if (pickItem != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(pickItem, position, pickItem.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(pickItem, position, pickItem.localRotation);
+			if (effect != null)
 			{
-				transform.GetComponent<ParticleSystem>().Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
 
 	public void playPowerupGrow(Transform parent, Vector3 position)
 	{
-		if (!(powerupGrow == null))
+		if (powerupGrow != null)
 		{
 			// Spawned to follow the parent, with local scale forced back to one afterwards.
-			Transform transform = PoolBoss.SpawnWithFollow(powerupGrow, position, powerupGrow.localRotation, parent);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnWithFollow(powerupGrow, position, powerupGrow.localRotation, parent);
+			if (effect != null)
 			{
 				// Reset to one after spawning, before playing.
-				transform.localScale = Vector3.one;
-				transform.GetComponent<ParticleSystem>().Play();
+				effect.localScale = Vector3.one;
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -266,12 +265,11 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (powerupShrink != null)
 		{
-			Transform transform = PoolBoss.SpawnWithFollow(powerupShrink, position, powerupShrink.localRotation, parent);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnWithFollow(powerupShrink, position, powerupShrink.localRotation, parent);
+			if (effect != null)
 			{
-				transform.localScale = Vector3.one;
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.localScale = Vector3.one;
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -280,11 +278,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (shieldDestroy != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(shieldDestroy, position, shieldDestroy.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(shieldDestroy, position, shieldDestroy.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -293,11 +290,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (dustBodyImpact != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(dustBodyImpact, position, dustBodyImpact.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(dustBodyImpact, position, dustBodyImpact.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -306,11 +302,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (dicerImpact != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(dicerImpact, position, dicerImpact.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(dicerImpact, position, dicerImpact.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -319,11 +314,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (guillotineImpact != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(guillotineImpact, position, guillotineImpact.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(guillotineImpact, position, guillotineImpact.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -332,11 +326,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (hammerImpact != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(hammerImpact, position, hammerImpact.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(hammerImpact, position, hammerImpact.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -345,11 +338,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (coinCollectParticles != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(coinCollectParticles, position, coinCollectParticles.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(coinCollectParticles, position, coinCollectParticles.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}
@@ -358,11 +350,10 @@ public class ParticleManager : Singleton<ParticleManager>
 	{
 		if (newBestParticles != null)
 		{
-			Transform transform = PoolBoss.SpawnInPool(newBestParticles, position, newBestParticles.localRotation);
-			if (transform != null)
+			Transform effect = PoolBoss.SpawnInPool(newBestParticles, position, newBestParticles.localRotation);
+			if (effect != null)
 			{
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Play();
+				effect.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	}

@@ -646,7 +646,7 @@ public class Player : Singleton<Player> {
 
 		if(this.walkDust == null){
 
-			GameObject _walkDust = Instantiate(walkDustPrefab) as GameObject;
+			GameObject _walkDust = Instantiate(walkDustPrefab);
 			_walkDust.transform.parent = this.transform;
 			_walkDust.transform.localPosition = walkDustPrefab.transform.localPosition;
 			_walkDust.transform.localRotation = walkDustPrefab.transform.localRotation;

@@ -163,7 +163,7 @@ namespace SausageRun.DeathUtilities
             Vector3 position = model.transform.position;
             Quaternion rotation = model.transform.rotation;
 
-            GameObject clone = Object.Instantiate(model, position, rotation) as GameObject;
+            GameObject clone = Object.Instantiate(model, position, rotation);
             clone.name = name;
 
             return clone;

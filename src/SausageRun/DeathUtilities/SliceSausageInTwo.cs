@@ -43,7 +43,7 @@ namespace SausageRun.DeathUtilities
                 cut_transform.GetComponent<HingeJoint2D>().enabled = false;
                 // Cloned before the cut joint is hidden, so the clone still contains it for the
                 // name lookup below.
-                GameObject clone_shadow = GameObject.Instantiate(model, model.transform.position, model.transform.rotation) as GameObject;
+                GameObject clone_shadow = GameObject.Instantiate(model, model.transform.position, model.transform.rotation);
                 
                 foreach(var item in cut_transform.GetComponentsInChildren<BodyPivot>()){
                     item.deactivate();
