@@ -857,10 +857,10 @@ public class Player : Singleton<Player> {
 			Singleton<AudioManager>.Instance.playDeath(this.playerType);
 		}
 				
-		ObstacleType ObstacleType = attack.type;
+		ObstacleType obstacleType = attack.type;
 		DeathType deathType = attack.deathType;
 
-		if (ObstacleType == ObstacleType.Cat) {
+		if (obstacleType == ObstacleType.Cat) {
 			Cat cat = (Cat)attack.obstacle;
 			Singleton<AudioManager>.Instance.PlaySound(cat.HitAudio);
 		}
@@ -887,15 +887,15 @@ public class Player : Singleton<Player> {
 
 		velocity = 0.0f;
 		isAlive = false;
-		RunData.Killer = ObstacleType;
-		if (ObstacleType != ObstacleType.None)
+		RunData.Killer = obstacleType;
+		if (obstacleType != ObstacleType.None)
 		{
-			LogFlurry.obstacles_users(ObstacleEventType.Fail, ObstacleType.ToString());
-			LogDNA.missionObstacleKill(ObstacleType.ToString());
+			LogFlurry.obstacles_users(ObstacleEventType.Fail, obstacleType.ToString());
+			LogDNA.missionObstacleKill(obstacleType.ToString());
 
 			GameStatistics.IncrementDeathCount();
-			GameStatistics.IncrementObstacleDeathTotal(ObstacleType);
-			GameStatistics.UpdateLastDeathCause(ObstacleType);
+			GameStatistics.IncrementObstacleDeathTotal(obstacleType);
+			GameStatistics.UpdateLastDeathCause(obstacleType);
 			GameStatistics.ReportScoreInCurrentRun(this.score);
 		}
 
