@@ -52,13 +52,13 @@ public static class AchievementManager
             progress *= 100;
 
         string keyResult = StringHelper.GetAchievementResultKey(type);
-        string anType = StringHelper.GetAchievementKey(type);
+        string achievementId = StringHelper.GetAchievementKey(type);
         if (!PlayerPrefs.HasKey(keyResult) || PlayerPrefs.GetFloat(keyResult) != progress)
         {
             // The value is stored before reporting so repeated calls do not report it again. A
             // failed report clears it, so a later call reports it again.
             PlayerPrefs.SetFloat(keyResult, progress);
-            Social.ReportProgress (anType, progress, (bool success) => {
+            Social.ReportProgress (achievementId, progress, (bool success) => {
                 if (success)
                     PlayerPrefs.SetFloat(keyResult, progress);
                 else
@@ -201,8 +201,8 @@ public static class AchievementManager
         for(int i = 0; i < StringHelper.AchievSkinKeyCount(); i ++)
         {
             SkinType s = (SkinType)i;
-            string anKey = StringHelper.GetAchievSkinKey(s);
-            if (PlayerPrefs.HasKey(anKey) && PlayerPrefs.GetInt(anKey) == 1)
+            string skinKey = StringHelper.GetAchievSkinKey(s);
+            if (PlayerPrefs.HasKey(skinKey) && PlayerPrefs.GetInt(skinKey) == 1)
             {
                 totalSkin++;
             }

@@ -205,18 +205,18 @@ public class AudioManager : Singleton<AudioManager>  {
         }
     }
     
-    public void changeMod(int loop)
+    public void changeMod(int mod)
     {
         if(_music_player != null)
         {
-            _music_player.setParameterValue("mod", loop);
+            _music_player.setParameterValue("mod", mod);
         }
     }
     
-    public void changePaused(int loop) {
+    public void changePaused(int paused) {
         if(_music_player != null)
         {
-            _music_player.setParameterValue("paused", loop);
+            _music_player.setParameterValue("paused", paused);
         }
     }
 

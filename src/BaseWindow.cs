@@ -21,7 +21,7 @@ public class BaseWindow : BaseBehavior
 			elapsedDeactiveTimer -= Time.unscaledDeltaTime;
 			if (elapsedDeactiveTimer <= 0f)
 			{
-				base.gameObject.SetActiveCustom(false);
+				gameObject.SetActiveCustom(false);
 			}
 		}
 	}
@@ -37,7 +37,7 @@ public class BaseWindow : BaseBehavior
 	/// </summary>
 	public virtual void openWindow(float delay)
 	{
-		base.gameObject.SetActiveCustom(true);
+		gameObject.SetActiveCustom(true);
 		frame.transform.localScale = Vector3.zero;
 		// Clearing the timer aborts any close still counting down.
 		elapsedDeactiveTimer = 0f;
@@ -54,7 +54,7 @@ public class BaseWindow : BaseBehavior
 	public virtual void closeWindow()
 	{
 		// Ignored while a close is already running, so double clicks do not restart it.
-		if (!(elapsedDeactiveTimer > 0f))
+		if (elapsedDeactiveTimer <= 0f)
 		{
 			// The object turns off after 0.3 seconds, before the 0.4 second scale tween ends.
 			elapsedDeactiveTimer = 0.3f;

@@ -29,7 +29,7 @@ public class BestScore : BaseBehavior
         if (Singleton<Player>.Instance.isAlive && parent.activeInHierarchy)
         {
             this.scoreLabel.text = string.Format(StringHelper.simple, Singleton<Player>.Instance.bestScore);
-            base.transform.position = new Vector3((float)(Singleton<Player>.Instance.bestScore * ConfigManager.config.distancePerScore), -2f, 0f);
+            transform.position = new Vector3(Singleton<Player>.Instance.bestScore * ConfigManager.config.distancePerScore, -2f, 0f);
         }
     }
 }

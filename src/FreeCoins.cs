@@ -24,7 +24,7 @@ public class FreeCoins : BaseBehavior
 	public void activate(int coins)
 	{
 		LogFlurry.Daily_bonus_reached();
-		base.gameObject.SetActiveCustom(true);
+		gameObject.SetActiveCustom(true);
 		label.text = string.Format(StringHelper.score, coins);
 	}
 
@@ -32,7 +32,7 @@ public class FreeCoins : BaseBehavior
 	{
         // The coin animation starts before this object hides, then the interface lock is released.
         GameplayUI.Instance.showCoinAnimation();
-		base.gameObject.SetActiveCustom(false);
+		gameObject.SetActiveCustom(false);
 		GameplayUI.lockInterface = false;
 	}
 }

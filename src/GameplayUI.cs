@@ -137,11 +137,11 @@ public class GameplayUI : Singleton<GameplayUI> {
                 PlayerPrefs.Save();
             }
 
-            long temp = 0;
+            long fileTime = 0;
 
-            if ( Int64.TryParse( PlayerPrefs.GetString( StringHelper.freeCoinsCooldown ), out temp ) )
+            if ( Int64.TryParse( PlayerPrefs.GetString( StringHelper.freeCoinsCooldown ), out fileTime ) )
             {
-                time = DateTime.FromFileTimeUtc( temp );
+                time = DateTime.FromFileTimeUtc( fileTime );
             }
             else
             {
@@ -379,8 +379,7 @@ public class GameplayUI : Singleton<GameplayUI> {
 
         if ( AudioManager.Instance == null )
         {
-            GameObject aud = Instantiate( this.audioManager );
-            DontDestroyOnLoad( aud );
+            DontDestroyOnLoad( Instantiate( this.audioManager ) );
         }
 
         if ( AudioManager.Instance != null )

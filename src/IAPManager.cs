@@ -285,8 +285,7 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener
         if (productByID == null) {
             return -1;
         }
-        float num = (float)productByID.metadata.localizedPrice;
-        return Mathf.CeilToInt(num);
+        return Mathf.CeilToInt((float)productByID.metadata.localizedPrice);
     }
 
     public string getPrice(string item_id) {

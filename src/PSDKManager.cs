@@ -201,8 +201,7 @@ public class PSDKManager : Singleton<PSDKManager>
             return true;
         }
         // Calls OnResume again and may change lifecycle state, so call it sparingly.
-        var rs = appLifeManager.OnResume();
-        return rs == AppLifeCycleResumeState.ALCRS_RESTART_APP;
+        return appLifeManager.OnResume() == AppLifeCycleResumeState.ALCRS_RESTART_APP;
     }
 
     public void pauseGameMusicEvent(bool pause)
@@ -247,8 +246,7 @@ public class PSDKManager : Singleton<PSDKManager>
         }
         if (rewardedAdsService != null)
         {
-            var result = rewardedAdsService.IsAdReady();
-            return result;
+            return rewardedAdsService.IsAdReady();
         }
         return false;
     }
@@ -296,8 +294,7 @@ public class PSDKManager : Singleton<PSDKManager>
             return false;
         }
         locationManager.ReportLocation(location_name);
-        var res = locationManager.Show(location_name);
-        if(res == 0) {
+        if(locationManager.Show(location_name) == 0) {
             return false;
         }
         LogFlurryOld.ad_show();
@@ -363,8 +360,7 @@ public class PSDKManager : Singleton<PSDKManager>
 
     private void onLocationLoadedEvent(string location, long attributes)
     {
-        bool locationEquals = location.Equals("sessionStart");
-        if (!locationEquals)
+        if (!location.Equals("sessionStart"))
         {
             return;
         }

@@ -285,8 +285,8 @@ public class SkinFrame : BaseBehavior, IPointerClickHandler
     {
         foreach (var item in this.ExtraIcons)
         {
-            var go = item.Get(this._isAvailable);
-            go.SetActiveCustom(item.SausageRefs.Contains(Singleton<Player>.Instance.playerType));
+            var extraIcon = item.Get(this._isAvailable);
+            extraIcon.SetActiveCustom(item.SausageRefs.Contains(Singleton<Player>.Instance.playerType));
         }
     }
 

@@ -170,10 +170,9 @@ namespace SausageRun.Managers
 
 		private void ChangeIndicator(Vector3 target)
 		{
-			if (!(ActiveIndicator == null))
+			if (ActiveIndicator != null)
 			{
-				RectTransform component = ActiveIndicator.GetComponent<RectTransform>();
-				LeanTween.scale(component, target, 0.3f).setEaseOutQuad();
+				LeanTween.scale(ActiveIndicator.GetComponent<RectTransform>(), target, 0.3f).setEaseOutQuad();
 			}
 		}
 
@@ -184,10 +183,9 @@ namespace SausageRun.Managers
 			{
 				target = MenuButtonHideTarget;
 			}
-			if (!(MenuButton == null))
+			if (MenuButton != null)
 			{
-				RectTransform component = MenuButton.GetComponent<RectTransform>();
-				LeanTween.move(component, target, 0.3f).setEaseOutQuad();
+				LeanTween.move(MenuButton.GetComponent<RectTransform>(), target, 0.3f).setEaseOutQuad();
 			}
 		}
 
@@ -196,11 +194,11 @@ namespace SausageRun.Managers
 			TimedOfferManager instance = TimedOfferManager.Instance;
 			// A visible timed-offer button hides both elements. Not bought and no offer shows the
 			// button; bought and no offer shows the indicator; otherwise both are hidden.
-			bool flag = instance != null && instance.Button.Visible;
-			Vector3 target = ((!powerup_active && !flag) ? MenuButtonShowTarget : MenuButtonHideTarget);
+			bool offerVisible = instance != null && instance.Button.Visible;
+			Vector3 target = (!powerup_active && !offerVisible) ? MenuButtonShowTarget : MenuButtonHideTarget;
 			ChangeMenuButton(target);
-			Vector3 zero = ((powerup_active && !flag) ? Vector3.one : Vector3.zero);
-			ChangeIndicator(zero);
+			Vector3 indicatorScale = (powerup_active && !offerVisible) ? Vector3.one : Vector3.zero;
+			ChangeIndicator(indicatorScale);
 		}
 
 		/// <summary>

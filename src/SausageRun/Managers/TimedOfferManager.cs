@@ -166,8 +166,7 @@ namespace SausageRun.Managers
             }
 
             // Checked after picking, so the pick is thrown away while in cooldown.
-            bool incd = InCoolDownPeriod();
-            if (incd)
+            if (InCoolDownPeriod())
                 return;
 
             CurrentOffer = pick;
@@ -216,8 +215,8 @@ namespace SausageRun.Managers
             }
 
             // No existing value for this key, establish deadline time, persist, and recalculate.
-            var tempDeadline = UnbiasedTime.Instance.UtcNow().AddHours(CurrentOffer.Hours);
-            Prefs.SetTimeUtc(OfferDeadlineKey, tempDeadline);
+            var deadline = UnbiasedTime.Instance.UtcNow().AddHours(CurrentOffer.Hours);
+            Prefs.SetTimeUtc(OfferDeadlineKey, deadline);
             return GetDeadline(this.OfferDeadlineKey);
         }
 
@@ -261,8 +260,7 @@ namespace SausageRun.Managers
             // Throws if the stored string is not a number.
             var numericTicks = long.Parse(ticks);
             // Stored as file-time ticks, so the writer has to use the same encoding.
-            var deadline = DateTime.FromFileTimeUtc(numericTicks);
-            return deadline;
+            return DateTime.FromFileTimeUtc(numericTicks);
         }
 
         public bool InCoolDownPeriod()
@@ -284,9 +282,8 @@ namespace SausageRun.Managers
         private string GenerateShownOnceKey()
         {
             // With no offer this is only the suffix, a key that never belongs to any offer.
-            var gl = this.CurrentOffer == null ? string.Empty : this.CurrentOffer.NameRef;
-            var result = gl + _popup_shown_key_prefix;
-            return result;
+            var offerName = this.CurrentOffer == null ? string.Empty : this.CurrentOffer.NameRef;
+            return offerName + _popup_shown_key_prefix;
         }
 
         private string GenerateOfferDeadlineKey(TimedIAP offer)
@@ -361,8 +358,7 @@ namespace SausageRun.Managers
             var days = TimeLeft.Days < 0 ? 0 : TimeLeft.Days;
             var hours = TimeLeft.Hours < 0 ? 0 : TimeLeft.Hours;
             var minutes = TimeLeft.Minutes < 0 ? 0 : TimeLeft.Minutes;
-            var value = string.Format(mask, days, hours, minutes);
-            return value;
+            return string.Format(mask, days, hours, minutes);
         }
 
         private bool CheckGoldenSkins()

@@ -57,9 +57,9 @@ namespace SausageRun.Runtime
             // Reads 0 when the key is not set, which highlights group 0.
             var group_index = PlayerPrefs.GetInt("double_coins_group");
             var button_name = string.Format ("PiggyBankGroup-{0}", group_index);
-            var db = ABGroupButtons.FirstOrDefault(element=> element.name == button_name);
-            if (db != null) {
-                db.GetComponent<Image>().color = Color.yellow;
+            var groupButton = ABGroupButtons.FirstOrDefault(element=> element.name == button_name);
+            if (groupButton != null) {
+                groupButton.GetComponent<Image>().color = Color.yellow;
             }
         }
 

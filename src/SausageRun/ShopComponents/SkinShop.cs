@@ -42,8 +42,7 @@ namespace SausageRun.ShopComponents
         public bool HasAffordableItems()
         {
             // Delegates to the same check that drives the shop button highlight, so both agree.
-            var affordable = CheckShopHighlight.ForSkins();
-            return affordable;
+            return CheckShopHighlight.ForSkins();
         }
 
         protected override void HandleInitializing()

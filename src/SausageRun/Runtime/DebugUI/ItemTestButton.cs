@@ -15,14 +15,14 @@ namespace SausageRun.Runtime.DebugUI
 
 		private void HandleClick()
 		{
-			SetObstacleTest(this);
+			SetItemTest(this);
 		}
 
 		/// <summary>
 		/// Pressing the active button again clears the test item back to None; only one item is
 		/// highlighted at a time.
 		/// </summary>
-		public void SetObstacleTest(ItemTestButton sender)
+		public void SetItemTest(ItemTestButton sender)
 		{
 			// Siblings include inactive buttons so every highlight is cleared.
 			var buttons = transform.parent.gameObject.GetComponentsInChildren<ItemTestButton>(true).ToList();
