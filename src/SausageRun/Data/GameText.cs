@@ -15,13 +15,12 @@ namespace SausageRun.Data
 		/// </summary>
 		public static GameText FromEnglish(string english)
 		{
-			GameText result = new GameText()
+			return new GameText()
 			{
 				English = english,
 				Japanese = string.Empty,
 				Korean = string.Empty
 			};
-			return result;
 		}
 
 		public string GetCurrent()

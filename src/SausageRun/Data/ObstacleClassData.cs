@@ -47,8 +47,7 @@ namespace SausageRun.Data
 		/// </summary>
 		public ObstacleClass GetClass(int class_id)
 		{
-			ObstacleClass result = Classes.FirstOrDefault(element => element.Id == class_id);
-			return result;
+			return Classes.FirstOrDefault(element => element.Id == class_id);
 		}
 
 		private static ObstacleClassData GetInstance()

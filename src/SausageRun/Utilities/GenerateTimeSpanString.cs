@@ -10,10 +10,10 @@ namespace SausageRun.Utilities
     /// </summary>
     public static string HoursMinutesSeconds(TimeSpan time)
     {
-      int num1 = time.Hours < 0 ? 0 : time.Hours;
-      int num2 = time.Minutes < 0 ? 0 : time.Minutes;
-      int num3 = time.Seconds < 0 ? 0 : time.Seconds;
-      return num1.ToString() + "h " + num2.ToString() + "m " + num3.ToString() + "s";
+      int hours = time.Hours < 0 ? 0 : time.Hours;
+      int minutes = time.Minutes < 0 ? 0 : time.Minutes;
+      int seconds = time.Seconds < 0 ? 0 : time.Seconds;
+      return hours.ToString() + "h " + minutes.ToString() + "m " + seconds.ToString() + "s";
     }
 
     /// <summary>
@@ -21,19 +21,19 @@ namespace SausageRun.Utilities
     /// </summary>
     public static string DayHoursMinutesSeconds(TimeSpan time)
     {
-      int num1 = time.Days < 0 ? 0 : time.Days;
-      int num2 = time.Hours < 0 ? 0 : time.Hours;
-      int num3 = time.Minutes < 0 ? 0 : time.Minutes;
-      int num4 = time.Seconds < 0 ? 0 : time.Seconds;
-      return num1.ToString() + "d " + num2.ToString() + "h " + num3.ToString() + "m " + num4.ToString() + "s";
+      int days = time.Days < 0 ? 0 : time.Days;
+      int hours = time.Hours < 0 ? 0 : time.Hours;
+      int minutes = time.Minutes < 0 ? 0 : time.Minutes;
+      int seconds = time.Seconds < 0 ? 0 : time.Seconds;
+      return days.ToString() + "d " + hours.ToString() + "h " + minutes.ToString() + "m " + seconds.ToString() + "s";
     }
 
     public static string DayHoursMinutes(TimeSpan time)
     {
-      int num1 = time.Days < 0 ? 0 : time.Days;
-      int num2 = time.Hours < 0 ? 0 : time.Hours;
-      int num3 = time.Minutes < 0 ? 0 : time.Minutes;
-      return num1.ToString() + "d " + num2.ToString() + "h " + num3.ToString() + "m";
+      int days = time.Days < 0 ? 0 : time.Days;
+      int hours = time.Hours < 0 ? 0 : time.Hours;
+      int minutes = time.Minutes < 0 ? 0 : time.Minutes;
+      return days.ToString() + "d " + hours.ToString() + "h " + minutes.ToString() + "m";
     }
 
     /// <summary>
@@ -41,9 +41,9 @@ namespace SausageRun.Utilities
     /// </summary>
     public static string DayHours(TimeSpan time)
     {
-      int num1 = time.Days < 0 ? 0 : time.Days;
-      int num2 = time.Hours < 0 ? 0 : time.Hours;
-      return num1.ToString() + "d " + num2.ToString() + "h";
+      int days = time.Days < 0 ? 0 : time.Days;
+      int hours = time.Hours < 0 ? 0 : time.Hours;
+      return days.ToString() + "d " + hours.ToString() + "h";
     }
 
     /// <summary>

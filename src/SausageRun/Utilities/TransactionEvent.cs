@@ -89,9 +89,8 @@ namespace SausageRun.Utilities
         {
 
             // Rounds the price up to whole units, so 0.99 becomes 1 and 4.01 becomes 5.
-            float price_f = (float)price;
             var realCurrency = new Dictionary<string, object>(){
-                {"realCurrencyAmount",Mathf.CeilToInt(price_f)},
+                {"realCurrencyAmount",Mathf.CeilToInt((float)price)},
                 {"realCurrencyType",type}
             };
 

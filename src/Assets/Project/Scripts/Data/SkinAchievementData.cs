@@ -271,12 +271,10 @@ namespace Assets.Project.Scripts.Data
 
         static bool CheckUnlockedNow(SkinAchievement achievement)
         {
-            SkinType skin = achievement.Type;
             int target = achievement.Target;
             // get current value
             int current = FindCurrentCount(achievement.Type);
-            bool result = current >= target;
-            return result;
+            return current >= target;
         }
 
         public static List<SkinAchievement> LoadData()
