@@ -218,7 +218,7 @@ public class CoinShopUI : BaseWindow
 			ItemManager.unlock(SkinType.Vlad);
 			ItemManager.unlock(SkinType.KimNukeOn);
 			// Sets the "goldenSkinsOffered" preference to 1 after unlocking the three skins.
-			PlayerPrefs.SetInt("goldenSkinsOffered", 1);
+			PlayerPrefs.SetInt(StringHelper.goldenSkinsOffered, 1);
             SausageRun.ShopComponents.SkinShop.Instance.Refresh();
             SausageRun.ShopComponents.SausageShop.Instance.Refresh();
         }

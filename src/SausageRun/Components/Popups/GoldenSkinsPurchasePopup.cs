@@ -91,7 +91,7 @@ namespace SausageRun.Components.Popups
         {
             Debug.Log("Golden Skins::Offer Rejected");
             // Declining marks the offer as shown, so ShouldShow returns false from then on.
-            PlayerPrefs.SetInt("goldenSkinsOffered", 1);
+            PlayerPrefs.SetInt(StringHelper.goldenSkinsOffered, 1);
             Close();
         }
 
@@ -111,10 +111,10 @@ namespace SausageRun.Components.Popups
         public static bool CheckWasShown()
         {
             // Writes the default 0 on first call so later reads always find a key.
-            if(!PlayerPrefs.HasKey("goldenSkinsOffered"))
-                PlayerPrefs.SetInt("goldenSkinsOffered", 0);
+            if(!PlayerPrefs.HasKey(StringHelper.goldenSkinsOffered))
+                PlayerPrefs.SetInt(StringHelper.goldenSkinsOffered, 0);
 
-            return PlayerPrefs.GetInt("goldenSkinsOffered") == 1;
+            return PlayerPrefs.GetInt(StringHelper.goldenSkinsOffered) == 1;
         }
 
         static void ChangeTrack(int track)
@@ -132,7 +132,7 @@ namespace SausageRun.Components.Popups
             GameplayUI.Instance.ui.loadingIndicator.SetLoggedActive(false);
             // Only a completed purchase blocks the offer again; a failed or cancelled one resets
             // the flag to 0 so it can reappear.
-            PlayerPrefs.SetInt("goldenSkinsOffered", purchase_completed ? 1 : 0);
+            PlayerPrefs.SetInt(StringHelper.goldenSkinsOffered, purchase_completed ? 1 : 0);
             Close();
         }
     }
