@@ -31,7 +31,7 @@ namespace Assets.Project.Scripts.Data
             // other negative values shop
             switch (value)
             {
-                case -1:
+                case AchievementCost:
                     {
                         return Achievement(skin);
                     }

@@ -508,7 +508,7 @@ namespace Assets.Project.Scripts.Utils
 
         public static void IncrementDeathCount()
         {
-            IncrementCount("deathCount");
+            IncrementCount(StringHelper.deathCount);
 
             if (OnDeathCountChanged != null)
             {
@@ -518,7 +518,7 @@ namespace Assets.Project.Scripts.Utils
 
         public static int GetDeathCount()
         {
-            return GetInt("deathCount");
+            return GetInt(StringHelper.deathCount);
         }
 
         #region Utilities
