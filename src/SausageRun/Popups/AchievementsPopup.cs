@@ -36,13 +36,13 @@ namespace SausageRun.Popups
             var achievements = SkinAchievementData.LoadData();
 
             // render locked skins
-            var keepers = GenerateLockedButtons(data, achievements);
+            var unlockedAchievements = GenerateLockedButtons(data, achievements);
 
             // render unlocked skins
-            foreach(var keeper in keepers)
+            foreach(var unlockedAchievement in unlockedAchievements)
             {
-                var clone = GenerateAchievementButton(keeper);
-                var skinType = keeper.Type;
+                var clone = GenerateAchievementButton(unlockedAchievement);
+                var skinType = unlockedAchievement.Type;
                 var info = data.GetInfo(skinType);
 
                 var behaviour = clone.GetComponent<AchievementButton>();
@@ -50,9 +50,9 @@ namespace SausageRun.Popups
                 behaviour.Icon.color = Color.white;
 
                 behaviour.SkinNameDisplay.text = info.Name.GetCurrent();
-                behaviour.AchievementTextDisplay.text = keeper.Requirement.GetCurrent();
+                behaviour.AchievementTextDisplay.text = unlockedAchievement.Requirement.GetCurrent();
 
-                var target = keeper.Target;
+                var target = unlockedAchievement.Target;
 
                 // Unlocked skins always show target/target and a full bar, whatever the stored
                 // count.
@@ -81,7 +81,7 @@ namespace SausageRun.Popups
   /// </summary>
   private List<SkinAchievement> GenerateLockedButtons(SausageRun.Data.SkinData skin_data, List<SkinAchievement> achievement_data)
         {
-            var keepers = new List<SkinAchievement>();
+            var unlockedAchievements = new List<SkinAchievement>();
 
             // check to see if we've got any skin achievements
             // each element represents one skin with potential for partial progress
@@ -93,7 +93,7 @@ namespace SausageRun.Popups
 
                 if (!stillProgressing)
                 {
-                    keepers.Add(element);
+                    unlockedAchievements.Add(element);
                     continue;
                 }
 
@@ -119,7 +119,7 @@ namespace SausageRun.Popups
                 behaviour.Bar.transform.localScale = new Vector3(bar_scale, 1.0f, 1.0f);
             }
 
-            return keepers;
+            return unlockedAchievements;
 
         }
 
