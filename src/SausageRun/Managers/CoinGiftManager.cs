@@ -29,7 +29,7 @@ namespace SausageRun.Managers
 
         public GameplayUI FlowManager { get { return GameplayUI.Instance;} }
         public ForegroundUI UI { get { return FlowManager.ui; } }
-        public float WaitPeriod { get { return 6f; } }
+        public float WaitPeriod { get { return GameplayUI.CoinGiftWaitPeriod; } }
         public string CollectionTrigger { get { return IsDouble ? DoubleCollectionTrigger : NormalCollectionTrigger; } }
         public PSDKManager PSDK { get { return PSDKManager.Instance;} }
         public PsdkEventSystem PSDKEvent { get { return TabTale.Plugins.PSDK.PsdkSingleton<PsdkEventSystem>.Instance; } }

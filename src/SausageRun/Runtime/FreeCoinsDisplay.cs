@@ -198,12 +198,12 @@ namespace SausageRun.Runtime
 
 		private DateTime FindTargetTime()
 		{
-			var val = 0L;
-			bool success = long.TryParse(PlayerPrefs.GetString(StringHelper.freeCoinsCooldown), out val);
+			var fileTime = 0L;
+			bool success = long.TryParse(PlayerPrefs.GetString(StringHelper.freeCoinsCooldown), out fileTime);
 
 			// An unparsable or missing value starts a fresh cooldown of HoursInBetween, 6 hours by
 			// default, and saves it.
-			return success ? DateTime.FromFileTimeUtc(val) : ResetTimeLeft(HoursInBetween);
+			return success ? DateTime.FromFileTimeUtc(fileTime) : ResetTimeLeft(HoursInBetween);
 		}
 
 		private void HandleTargetTimeExistance()
